@@ -1,0 +1,55 @@
+using UnityEngine;
+
+public class UserItem{
+	public string _id;
+	public string _picture;
+	public string _name;
+
+	public UserItem(){
+
+	}
+
+    public UserItem(string id, string name, string picture)
+    {
+		this._id = id;
+		// Every "https" in the picture link is replaced with "http".
+		this._picture = picture.Replace ("https", "http");
+		this._name = name;
+
+		Debug.Log ("UserItem construtor id = " + id + ", name = " + name + ", picture = " + picture);
+	}
+
+	public string ToString(){
+		return "UserItem: id = " + _id + ", name = " + _name + ", pic = " + _picture;
+	}
+
+	/// <summary>
+	/// When the picture is not cached, it is downloaded and _picture is then replaced by the local
+	/// file path, so it may hold a URL or a path.
+	/// </summary>
+	public void FetchPicture(){
+		if (!string.IsNullOrEmpty (_picture)) {
+			string localCachedPath = Singleton<AssetDownloader>.Instance.GetCachedAssetFilePath (_picture);
+			if (string.IsNullOrEmpty (localCachedPath)) {
+				Singleton<AssetDownloader>.Instance.StartDownload (_picture, (localSavePath) => {
+					Debug.Log ("FetchPicture _picture = " + _picture + ", localSavePath = " + localSavePath);
+					_picture = localSavePath;
+				});
+			}
+		}
+	}
+
+	public bool IsPictureCached(){
+		bool isCached = false;
+		Debug.Log ("UserItem IsPictureCached _picture = " + _picture);
+		if (!string.IsNullOrEmpty (_picture)) {
+			// Throws if _picture is not an absolute URI.
+			System.Uri uri = new System.Uri (_picture);
+			isCached = uri.IsFile && Singleton<Utility>.Instance.isFileExists (_picture);
+
+			Debug.Log ("UserItem IsPictureCached uri.IsFile = " + uri.IsFile);
+		}
+
+		return isCached;
+	}
+}
