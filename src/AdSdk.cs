@@ -11,6 +11,11 @@ public class AdSdk : Singleton<AdSdk>
     //暂时不做后台数据开关控制
     private bool enable = true;
 
+    void Awake()
+    {
+        Init();
+    }
+
     /// <summary>
     /// Does nothing when disabled or before Init has fetched the activity, so calls made before
     /// Init are dropped silently.

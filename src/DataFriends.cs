@@ -273,7 +273,7 @@ public class DataFriends : Singleton<DataFriends>
 		List<UserItem> users = listInAppFriends;
 		List<string> listSended = Singleton<DataMessage>.Instance.GetSentList();
 		int today_remain = Singleton<DataMessage>.Instance.GetRemainSendNumber();
-		for(int i=0; i<today_remain && i<users.Count; i++) 
+		for(int i=0; i<users.Count; i++) 
 		{
 			Debug.Log("GetSendableFriendList ");
 			if (listSended.Count>0) {

@@ -71,8 +71,8 @@ public class DataLevel : Singleton<DataLevel>
     }
 
     /// <summary>
-    /// An unknown id is ignored. The best score is compared against the previous last score, not
-    /// the stored best, and equal scores count as a new best.
+    /// An unknown id is ignored. The best score is compared against the stored best, and equal
+    /// scores count as a new best.
     /// </summary>
     public void SetData(string id, bool unlock, int score, int rank)
     {
@@ -80,7 +80,7 @@ public class DataLevel : Singleton<DataLevel>
         if (index != -1)
         {
             levels[index].NormalUnLock = unlock;
-            if (levels[index].Score <= score)
+            if (levels[index].maxScore <= score)
             {
                 levels[index].maxScore = score;
                 levels[index].maxRank = rank;
@@ -97,7 +97,7 @@ public class DataLevel : Singleton<DataLevel>
         if (index != -1)
         {
             levels[index].HeroUnLock = unlock;
-            if (levels[index].HeroScore <= score)
+            if (levels[index].maxHeroScore <= score)
             {
                 levels[index].maxHeroScore = score;
                 levels[index].maxHeroRank = rank;
@@ -114,7 +114,7 @@ public class DataLevel : Singleton<DataLevel>
     }
 
     /// <summary>
-    /// Survival bests are replaced only on a strictly higher score than the last one, while the
+    /// Survival bests are replaced only on a strictly higher score than the best one, while the
     /// latest run is always stored.
     /// </summary>
     public void SetSurvivalData(string id, bool survivalUnlock, int killNum, int remainHP, float useTime, int score)
@@ -123,7 +123,7 @@ public class DataLevel : Singleton<DataLevel>
         if (index != -1)
         {
             levels[index].SurvivalUnLock = survivalUnlock;
-            if(levels[index].SurvivalScore < score) {
+            if(levels[index].maxSurvivalScore < score) {
                 levels[index].maxKillNum = killNum;
                 levels[index].maxRemainHP = remainHP;
                 levels[index].maxUseTime = useTime;

@@ -11,6 +11,10 @@ public class DataMessageItem
 
 	public UserItem user;
 
+	public DataMessageItem()
+	{
+	}
+
 	public DataMessageItem(string id, string message, string data, DateTime dt, UserItem user)
 	{
 		this.id = id;
@@ -184,6 +188,7 @@ public class DataMessage : Singleton<DataMessage>
 					Singleton<FBSdk>.Instance.DeleteGiftMessage(gift.id, null);
 				}
 
+				SaveDataMessage ();
 				isInited = true;
                 Messenger.Broadcast("MSG_UpdateMessageInfo");
 			}
@@ -393,7 +398,7 @@ public class DataMessage : Singleton<DataMessage>
 
 	/// <summary>
 	/// The id joins a random number below 65535 with the current Unix second, so it is not
-	/// guaranteed to be unique. The message is added to memory without calling SaveDataMessage.
+	/// guaranteed to be unique. The message is saved at once.
 	/// </summary>
 	public void CreateSystemMessage(string message, string data, UserItem user = null)
 	{
@@ -414,6 +419,7 @@ public class DataMessage : Singleton<DataMessage>
 
 		DataMessageItem item = new DataMessageItem (msgID, message, data, System.DateTime.Now, userItem);
         dataMessageSave.listGetMessage.Add(item);
+        SaveDataMessage ();
     }
 
     void SaveDataSent()

@@ -122,7 +122,7 @@ public class DataUser : Singleton<DataUser> {
 
 	/// <summary>
 	/// Points are counted as whole 600 s steps. Example: 1500 s since start gives 2 points, and the
-	/// timer restarts at now, so the 300 s left over is dropped.
+	/// timer moves on by 1200 s, so the 300 s left over counts toward the next point.
 	/// </summary>
 	void UpdateVit(){
 		if (recoverBeginTime > 0) {
@@ -132,7 +132,7 @@ public class DataUser : Singleton<DataUser> {
 			if (vit >= 1) {
 				AddVitality (vit);
 				if (vitality < userVitMax) {
-					recoverBeginTime = nowTime;
+					recoverBeginTime += vit * recoverOneVit;
 				} else {
 					recoverBeginTime = 0;
 				}

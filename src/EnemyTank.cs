@@ -258,9 +258,9 @@ public class EnemyTank : TankAbstracts {
         {
             mShellReloadDelay = mShellReloadDelay + 1.0f;
         }
-        // Outside common mode only 10% of the delay is waited, and the stored delay is then scaled
+        // Outside normal mode only 10% of the delay is waited, and the stored delay is then scaled
         // by 0.666 (plus 0.5 in hero mode) after the wait.
-        if (Singleton<DataBattleMode>.Instance.GetBattleModeData().mode != Define.Mode.common)
+        if (Singleton<DataBattleMode>.Instance.GetBattleModeData().mode != Define.Mode.normal)
         {
 			yield return new WaitForSeconds (mShellReloadDelay * 0.1f);
 			mShellReloadDelay = 0.666f * mShellReloadDelay;

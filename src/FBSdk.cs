@@ -30,6 +30,7 @@ public class FBSdk : Singleton<FBSdk>
 		}
 		
 		requesting = false;
+		Init();
 	}
 
 	public void Init()

@@ -32,7 +32,7 @@ public class Shell : MonoBehaviour
         // Reads the prefab's serialized side; the side passed to Init arrives later and does not
         // rename the shell. Awake runs once per instance, so pooled reuse does not stack the hero
         // bonus.
-        if (mSide == Define.Side.enermy)
+        if (mSide == Define.Side.enemy)
         {
             mName = "Shell_Normal";
             if (Singleton<DataBattleMode>.Instance.GetBattleModeData().mode == Define.Mode.hero)

@@ -104,7 +104,7 @@ public class ShellNavigation : Shell
             }
             if (col.gameObject.GetComponentInParent<Crystal>() != null && col.gameObject.GetComponentInParent<Crystal>().mSide != mSide)
             {
-                col.gameObject.GetComponent<TankAbstracts>().ReduceHP(1);
+                col.gameObject.GetComponentInParent<Crystal>().ReduceHP(1);
             }
         }
     }

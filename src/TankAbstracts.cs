@@ -93,9 +93,8 @@ public class TankAbstracts : MonoBehaviour
         // right (v=0, h=1) gives about -1.57 rad.
         float dir = Mathf.Atan2(v, h) - 1.57f;
 
-        // Input is applied only when both axes are nonzero; a purely vertical or horizontal stick
-        // leaves the tank in place.
-        if (v != 0 && h != 0)
+        // Input is applied when either axis is nonzero.
+        if (v != 0 || h != 0)
         {
             float speed = Mathf.Sqrt((v * v) + (h * h));
             // Magnitude picks one of two speed factors. For example, v=h=0.1 gives about 0.14, so
