@@ -35,6 +35,8 @@ public class UserItem{
 					Debug.Log ("FetchPicture _picture = " + _picture + ", localSavePath = " + localSavePath);
 					_picture = localSavePath;
 				});
+			} else {
+				_picture = localCachedPath;
 			}
 		}
 	}

@@ -93,13 +93,14 @@ namespace UnityEngine
             ignored.RemoveWhere(p => p.Item1 == null || p.Item2 == null);
             Collider[] all = LiveColliders();
             var bodies = all.Select(c => c.GetComponentInParent<Rigidbody>()).ToArray();
+            var bounds = all.Select(c => c.bounds).ToArray();
             var now = new HashSet<(Collider, Collider)>();
             var begun = new List<(int, int)>();
             for (int i = 0; i < all.Length; i++)
                 for (int j = i + 1; j < all.Length; j++)
                 {
                     if ((bodies[i] == null && bodies[j] == null) || bodies[i] == bodies[j]) continue;
-                    if (ignored.Contains((all[i], all[j])) || !Overlap(all[i].bounds, all[j].bounds)) continue;
+                    if (ignored.Contains((all[i], all[j])) || !Overlap(bounds[i], bounds[j])) continue;
                     now.Add((all[i], all[j]));
                     if (!touching.Contains((all[i], all[j])) && !touching.Contains((all[j], all[i]))) begun.Add((i, j));
                 }
@@ -108,7 +109,7 @@ namespace UnityEngine
             {
                 // A message of an earlier pair may have switched either side off or ignored the pair.
                 if (!Live(all[i]) || !Live(all[j]) || ignored.Contains((all[i], all[j]))) continue;
-                Bounds a = all[i].bounds, b = all[j].bounds;
+                Bounds a = bounds[i], b = bounds[j];
                 Vector3 point = (Max(a.min, b.min) + Min(a.max, b.max)) / 2f;
                 Vector3 normal = Normal(a, b);
                 Send(all[i], bodies[i], all[j], point, normal);

@@ -1,0 +1,3 @@
+public class UITip600_LoginTipB : UIDialog
+{
+}

@@ -1,0 +1,3 @@
+public class UI_Guide_Battle1 : UIDialog
+{
+}

@@ -1,0 +1,3 @@
+public class UI_Guide_Battle2 : UIDialog
+{
+}

@@ -1,0 +1,3 @@
+public class UI_Guide_Enemy1 : UIDialog
+{
+}
