@@ -24,8 +24,8 @@ public class UserItem{
 	}
 
 	/// <summary>
-	/// When the picture is not cached, it is downloaded and _picture is then replaced by the local
-	/// file path, so it may hold a URL or a path.
+	/// _picture is replaced by the local file path, at once when the picture is cached, else once it
+	/// is downloaded, so it may hold a URL or a path.
 	/// </summary>
 	public void FetchPicture(){
 		if (!string.IsNullOrEmpty (_picture)) {

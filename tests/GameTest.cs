@@ -1,0 +1,35 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts the program afresh on empty save data in a folder of its own, with the scenes
+/// registered as the start registers them.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected GameTest()
+    {
+        Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(Application.persistentDataPath);
+        EngineHost.Reset();
+        PlayerPrefs.DeleteAll();
+        EngineHost.Errors.Clear();
+        Scenes.RegisterAll();
+    }
+
+    /// <summary>A restart of the program: every object gone, the saves read again from their file.</summary>
+    protected static void Restart()
+    {
+        EngineHost.Reset();
+    }
+
+    public void Dispose()
+    {
+        EngineHost.Reset();
+        Assert.Empty(EngineHost.Errors);
+    }
+}
