@@ -28,7 +28,8 @@ public class UITip600_Invite : UIDialog
 
     /// <summary>
     /// UI Button
-    /// Sends the selected friends; the dialog closes only when the invite succeeded.
+    /// Sends the selected friends, nothing when none is selected; the dialog closes only when the
+    /// invite succeeded.
     /// </summary>
     public void Invite()
     {
@@ -39,6 +40,10 @@ public class UITip600_Invite : UIDialog
             {
                 inviteList.Add(item.userItem);
             }
+        }
+        if (inviteList.Count == 0)
+        {
+            return;
         }
 
         Singleton<DataFriends>.Instance.InviteFriends(inviteList, delegate (bool result)

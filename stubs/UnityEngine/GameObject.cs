@@ -18,6 +18,12 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { Engine.Register(this); }
+        // As in the engine, listing RectTransform makes the object's transform a RectTransform.
+        public GameObject(string name, params Type[] components) : this(name, Array.IndexOf(components, typeof(RectTransform)) >= 0)
+        {
+            Engine.Register(this);
+            foreach (Type t in components) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
+        }
 
         // Out of the scene until registered (prefab building).
         internal GameObject(string name, bool rect)
