@@ -135,7 +135,7 @@ public class TankAbstracts : MonoBehaviour
     public void TurretMove(float v1, float h1)
     {
         float dir = Mathf.Atan2(v1, h1) - 1.57f;
-        if (v1 != 0 && h1 != 0)
+        if (v1 != 0 || h1 != 0)
         {
             float offsetAngle = mTurretDirection - (Mathf.Rad2Deg * dir);
             transTankTurret.Rotate(new Vector3(0, offsetAngle, 0));

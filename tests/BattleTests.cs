@@ -95,6 +95,11 @@ public class BattleTests : GameTest
         Vector3 d = shell.transform.position - from;
         Assert.Equal(1.5f * 0.7071f, d.x, 2);
         Assert.Equal(1.5f * 0.7071f, d.z, 2);
+
+        // A tap straight ahead turns the turret back (it stayed diagonal when both axes had to move).
+        Tap(new Vector3(0, 0, -3));
+        Shell ahead = Flying(Define.Side.player).Single(s => s != shell);
+        Assert.Equal(0, ahead.transform.forward.x, 2);
     }
 
     [Fact]
