@@ -91,7 +91,11 @@ public class SocialTests : GameTest
         UIFirendsItemAskStr[] items = Items(dialog.GridParent);
         Assert.Equal(3, items.Length);
         Assert.All(items, i => Assert.True(i.toggle.isOn));
-        items[2].toggle.isOn = false;
+        foreach (UIFirendsItemAskStr i in items)
+            i.toggle.isOn = false;
+        dialog.Invite(); // nobody selected: nothing goes out
+        Assert.Empty(FB.Sent.Requests);
+        items[0].toggle.isOn = items[1].toggle.isOn = true;
         dialog.Invite();
 
         Assert.Equal(new[] { "i0", "i1" }, FB.Sent.Requests.Single().To);
