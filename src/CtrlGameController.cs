@@ -59,6 +59,8 @@ public class CtrlGameController : MonoBehaviour
             sdp.OnResume();
         }
         StopAllCoroutines();
+        CtrlUIBattleScenceController.uiMissionComplete.Close(false, null, true);
+        CtrlUIBattleScenceController.uiMissionField.Close(false, null, true);
         mIsPause = false;
         mIsPlaying = false;
         mScores = 0;
@@ -108,7 +110,6 @@ public class CtrlGameController : MonoBehaviour
         {
             mIsPlaying = false;
             UmengStatistics.FailLevel(mMode.ToString(), int.Parse(mLevelID));
-            CtrlUIBattleScenceController.uiTopBar.Close(false, null, true);
             CtrlUIBattleScenceController.uiMissionField.Show(true, null, null);
             return;
         }

@@ -22,6 +22,7 @@ public class CtrlMenuUIController : MonoBehaviour {
 	public static UITip600_GetStrTips uiTip600_GetStrTips;
 	public static UITip600_LoginTipA uiTip600_LoginTipA;
 	public static UITip600_ModelLock uiTip600_ModeLock;
+	public static UITip600_GetNewMode uiTip600_GetNewMode;
 	public static UITip600_GuestToLogin uiTip600_GuestToLogin;
 	public static UITipFloatSucceed uiTipFloatSucceed;
 	public static UITipBoxLoginSucceed uiTipBoxLoginSucceed;
@@ -76,6 +77,8 @@ public class CtrlMenuUIController : MonoBehaviour {
 		uiTip600_LoginTipA.Close (isShowMask:false,isImmediate:true);
 		uiTip600_ModeLock = UIDialog.Create<UITip600_ModelLock>(canvas);
 		uiTip600_ModeLock.Close (isShowMask:false,isImmediate:true);
+		uiTip600_GetNewMode = UIDialog.Create<UITip600_GetNewMode>(canvas);
+		uiTip600_GetNewMode.Close (isShowMask:false,isImmediate:true);
 		uiTip600_GuestToLogin = UIDialog.Create<UITip600_GuestToLogin>(canvas);
 		uiTip600_GuestToLogin.Close (isShowMask:false, isImmediate:true);
 		uiTipFloatSucceed = UIDialog.Create<UITipFloatSucceed>(canvas);

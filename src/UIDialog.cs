@@ -10,6 +10,8 @@ public class UIDialog : MonoBehaviour
     const float TransitionTime = 0.2f;
 
     UIDialog owner;
+    // Set when this dialog becomes another's owner, so its own owner waits until it closes again.
+    bool handedOn;
     bool isShown;
     float shownTime;
     // Each Show and Close takes a new number, so a transition still under way is dropped.
@@ -25,11 +27,16 @@ public class UIDialog : MonoBehaviour
     }
 
     /// <summary>
-    /// The owner is shown again once this dialog has closed.
+    /// The owner is shown again once this dialog has closed; a Show without one keeps the owner
+    /// this dialog has.
     /// </summary>
     public void Show(bool isShowMask = true, Callback cb = null, UIDialog owner = null)
     {
-        this.owner = owner;
+        if (owner != null)
+        {
+            this.owner = owner;
+            owner.handedOn = true;
+        }
         int id = ++transition;
         isShown = true;
         shownTime = Time.time;
@@ -75,14 +82,20 @@ public class UIDialog : MonoBehaviour
 
     /// <summary>
     /// The callback runs while the dialog is still active, so its messages reach the children.
+    /// An owner is not shown while the callback has handed this dialog on as the next one's owner.
     /// </summary>
     void Closed(bool isShowMask, Callback cb)
     {
+        handedOn = false;
         if (cb != null)
         {
             cb();
         }
         gameObject.SetActive(false);
+        if (handedOn)
+        {
+            return;
+        }
         UIDialog lastOwner = owner;
         owner = null;
         if (lastOwner != null)

@@ -92,6 +92,21 @@ public class UITip600_GetStrTips : UIDialog
     }
 
     /// <summary>
+    /// UI Button
+    /// Shown when logged out; a login that succeeds goes on as FBLoginCallBack.
+    /// </summary>
+    public void FBLogin()
+    {
+        Singleton<DataUser>.Instance.LoginFacebook(delegate (bool result)
+        {
+            if (result)
+            {
+                FBLoginCallBack();
+            }
+        });
+    }
+
+    /// <summary>
     /// Same routing as Invite, but without closing this dialog first.
     /// </summary>
     public void FBLoginCallBack()

@@ -44,14 +44,14 @@ public class AdTests : GameTest
         foreach (char _ in expected)
         {
             int n = Count("showInterstitialBefore");
-            CtrlUIBattleScenceController.uiTopBar.PauseButton();
+            Press(CtrlUIBattleScenceController.uiTopBar, "PauseBtn");
             Assert.True(CtrlUIBattleScenceController.uiPause.gameObject.activeSelf);
             EngineHost.Run(0.5f);
             Assert.Equal(n, Count("showInterstitialAfter"));
             EngineHost.Run(0.6f);
             Assert.Equal(Count("showInterstitialBefore"), Count("showInterstitialAfter"));
             shown += Count("showInterstitialAfter") > n ? "+" : "-";
-            CtrlUIBattleScenceController.uiPause.BackGameButton();
+            Press(CtrlUIBattleScenceController.uiPause, "BackGameBtn");
             EngineHost.Step();
         }
         Assert.Equal(expected, shown);

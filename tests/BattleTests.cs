@@ -262,7 +262,7 @@ public class BattleTests : GameTest
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
-    public void LosingTheTankOrTheCrystalShowsTheFailureScreen(bool crystal)
+    public void LosingTheTankOrTheCrystalShowsTheFailureScreenWhichARetryLeaves(bool crystal)
     {
         Begin(1);
         if (crystal)
@@ -271,11 +271,19 @@ public class BattleTests : GameTest
             Game.GetPlayer().ReduceHP(3);
         EngineHost.Run(0.3f);
         Assert.False(Game.GetIsPlaying());
-        Assert.False(Shown(TopBar));
+        Assert.True(Shown(TopBar));
         Assert.True(Shown(CtrlUIBattleScenceController.uiMissionField));
         Assert.False(Shown(CtrlUIBattleScenceController.uiMissionComplete));
         Assert.False(Saved(2).NormalUnLock);
         Assert.Equal(0, Singleton<DataStatistics>.Instance.winTimes);
+        if (crystal)
+            return; // a retry does not bring a crystal back
+
+        Press(TopBar, "PauseBtn");
+        Press(CtrlUIBattleScenceController.uiPause, "RetryBtn");
+        EngineHost.Step(2);
+        Assert.True(Game.GetIsPlaying());
+        Assert.False(Shown(CtrlUIBattleScenceController.uiMissionField));
     }
 
     // Job 9
@@ -354,8 +362,8 @@ public class BattleTests : GameTest
         Tap(new Vector3(4, 0, -4));
         Enemies[0].ReduceHP(1);
         EngineHost.Step(2);
-        TopBar.PauseButton();
-        CtrlUIBattleScenceController.uiPause.RetryButton();
+        Press(TopBar, "PauseBtn");
+        Press(CtrlUIBattleScenceController.uiPause, "RetryBtn");
         EngineHost.Step(2);
         Assert.True(Game.GetIsPlaying());
         Assert.False(Game.GetIsPause());
@@ -370,11 +378,28 @@ public class BattleTests : GameTest
     }
 
     [Fact]
+    public void PauseOptionsOpensAloneAndBackReturnsThroughPauseToTheGame()
+    {
+        Begin(1);
+        Press(TopBar, "PauseBtn");
+        Press(CtrlUIBattleScenceController.uiPause, "OptionsBtn");
+        EngineHost.Run(0.5f);
+        Assert.Equal(new UIDialog[] { CtrlUIBattleScenceController.uiOptions }, GameObject.Find("Canvas").GetComponentsInChildren<UIDialog>());
+        Input.SetKeyDown(KeyCode.Escape);
+        EngineHost.Step(2);
+        Assert.Equal(new UIDialog[] { CtrlUIBattleScenceController.uiPause }, GameObject.Find("Canvas").GetComponentsInChildren<UIDialog>());
+        Input.SetKeyDown(KeyCode.Escape);
+        EngineHost.Step(2);
+        Assert.False(Game.GetIsPause());
+        Assert.Equal(new UIDialog[] { TopBar }, GameObject.Find("Canvas").GetComponentsInChildren<UIDialog>());
+    }
+
+    [Fact]
     public void MenuButtonGoesThroughTheLoadingScreenToTheMenu()
     {
         Begin(1);
-        TopBar.PauseButton();
-        CtrlUIBattleScenceController.uiPause.MenuButton();
+        Press(TopBar, "PauseBtn");
+        Press(CtrlUIBattleScenceController.uiPause, "MenuBtn");
         Assert.True(Shown(CtrlUIBattleScenceController.ui_Loading));
         EngineHost.Run(0.5f);
         Assert.Equal("MenuSence", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);

@@ -27,6 +27,14 @@ public abstract class GameTest : IDisposable
         EngineHost.Reset();
     }
 
+    /// <summary>A player's press on the button at the path under the object, or on the object itself.</summary>
+    public static void Press(Component on, string path = null)
+    {
+        Transform button = path == null ? on.transform : on.transform.Find(path);
+        Assert.True(button.gameObject.activeInHierarchy, path + " is not on screen");
+        button.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+    }
+
     public void Dispose()
     {
         EngineHost.Reset();

@@ -22,7 +22,7 @@ static class Play
 
     public static UIMission[] OpenLevelMenu()
     {
-        M.uiMainMenu.NormalMode();
+        GameTest.Press(M.uiMainMenu, "NormalBtn");
         EngineHost.Run(0.5f);
         return M.uiLevelMenu.grid.GetComponentsInChildren<UIMission>();
     }
@@ -105,12 +105,12 @@ public class MenuTests : GameTest
         Assert.True(tiles[2].uiNotOpen.activeSelf);
         Assert.False(tiles[2].uiPressLight.GetComponent<UnityEngine.UI.Image>().enabled);
 
-        tiles[2].OnClick();
+        Press(tiles[2]);
         EngineHost.Run(0.5f);
         Assert.Equal(10, Singleton<DataUser>.Instance.vitality);
         Assert.Equal("MenuSence", SceneManager.GetActiveScene().name);
 
-        tiles[1].OnClick();
+        Press(tiles[1]);
         Assert.Equal(9, Singleton<DataUser>.Instance.vitality);
         EngineHost.Run(0.5f);
         Assert.Equal("Level_2", SceneManager.GetActiveScene().name);
@@ -122,7 +122,7 @@ public class MenuTests : GameTest
         Play.Menu();
         for (int i = 0; i < 11; i++) Singleton<DataUser>.Instance.CutVitality();
         Assert.Equal(0, Singleton<DataUser>.Instance.vitality);
-        Play.OpenLevelMenu()[0].OnClick();
+        Press(Play.OpenLevelMenu()[0]);
         EngineHost.Run(0.5f);
         Assert.True(Play.Shown(M.uiTip500_Ny));
         Assert.False(Play.Shown(M.ui_Loading));
@@ -143,19 +143,64 @@ public class MenuTests : GameTest
         Singleton<DataUser>.Instance.CutVitality();
         if (login) Play.Login(invitable ? new[] { ("f1", "") } : new (string, string)[0]);
         UITip600_GetStrTips tip = M.uiTip600_GetStrTips;
-        tip.Show();
+        Press(M.uiMainMenu, "GetStrBtn");
         Assert.Equal(new[] { button }, new[] { tip.mInviteBtn, tip.mAskForBtn, tip.mLoginBtn }.Where(b => b.activeSelf).Select(b => b.name));
         Assert.Contains(">9<", tip.StrNumLogin.text);
-        if (!login) return;
+        if (!login)
+        {
+            FB.Graph.Me = new GraphUser("me", "Me", "");
+            FB.Graph.Invitable.Add(new GraphUser("f1", "f1", ""));
+            Press(tip, "LoginBtn");
+            Assert.True(Play.Shown(M.uiTip600_Invite));
+            return;
+        }
 
-        tip.Invite();
+        Press(tip, button);
         EngineHost.Run(0.5f);
         UIDialog target = invitable ? M.uiTip600_Invite : M.uiTip600_AskStr;
         Assert.True(!Play.Shown(tip) && Play.Shown(target));
         target.Close(false, null, true);
         M.uiTip500_Ny.Show();
-        M.uiTip500_Ny.GetNow();
+        Press(M.uiTip500_Ny, "GetNowBtn");
         Assert.True(!Play.Shown(M.uiTip500_Ny) && Play.Shown(target));
+    }
+
+    [Fact]
+    public void HeroAndSurvivalOpenTheirLevelMenus_SurvivalOnlyAfterTheFirstLogin_WhichTheMenuAnnounces()
+    {
+        Play.Menu();
+        Press(M.uiMainMenu, "HeroBtn");
+        EngineHost.Run(0.5f);
+        Assert.Equal(Define.Mode.hero, Singleton<DataBattleMode>.Instance.GetBattleModeData().mode);
+        Assert.True(!Play.Shown(M.uiMainMenu) && Play.Shown(M.uiLevelMenu));
+
+        Play.Menu();
+        Press(M.uiMainMenu, "SurvivalBtn");
+        Assert.True(Play.Shown(M.uiTip600_ModeLock) && Play.Shown(M.uiMainMenu));
+        Assert.Equal(Define.Mode.hero, Singleton<DataBattleMode>.Instance.GetBattleModeData().mode);
+
+        Play.Login();
+        Play.Menu();
+        Assert.True(Play.Shown(M.uiTip600_GetNewMode) && M.uiTip600_GetNewMode.uiSurvivalBoxGo.activeSelf);
+        M.uiTip600_GetNewMode.uiPlayNowBtn.onClick.Invoke();
+        EngineHost.Run(0.5f);
+        Assert.Equal(Define.Mode.survival, Singleton<DataBattleMode>.Instance.GetBattleModeData().mode);
+        Assert.True(!Play.Shown(M.uiMainMenu) && Play.Shown(M.uiLevelMenu) && !Play.Shown(M.uiTip600_GetNewMode));
+        Assert.Equal(5, M.uiLevelMenu.grid.GetComponentsInChildren<UIMission>().Length);
+        Play.Menu();
+        Assert.False(Play.Shown(M.uiTip600_GetNewMode));
+    }
+
+    [Fact]
+    public void MenuOptionsOpensAloneAndBackReturnsToTheMenu()
+    {
+        Play.Menu();
+        Press(M.uiMainMenu, "OptionsBtn");
+        EngineHost.Run(0.5f);
+        Assert.Equal(new UIDialog[] { M.uiOption }, GameObject.Find("Canvas").GetComponentsInChildren<UIDialog>());
+        Input.SetKeyDown(KeyCode.Escape);
+        EngineHost.Step(2);
+        Assert.Equal(new UIDialog[] { M.uiMainMenu }, GameObject.Find("Canvas").GetComponentsInChildren<UIDialog>());
     }
 
     // Job 21
@@ -166,7 +211,7 @@ public class MenuTests : GameTest
         Play.Menu();
         UITip600_ModelLock tip = M.uiTip600_ModeLock;
         tip.Show();
-        tip.PlayNow();
+        Press(tip, "PlayNowBtn");
         EngineHost.Run(0.5f);
         tip.SetMode("Hero");
         tip.Show();
@@ -176,7 +221,7 @@ public class MenuTests : GameTest
         Assert.Equal(Define.Mode.hero, Singleton<DataBattleMode>.Instance.GetBattleModeData().mode);
 
         tip.Show();
-        tip.PlayNow();
+        Press(tip, "PlayNowBtn");
         EngineHost.Run(0.5f);
         Assert.Equal(Define.Mode.normal, Singleton<DataBattleMode>.Instance.GetBattleModeData().mode);
         Assert.True(!Play.Shown(tip) && !Play.Shown(M.uiMainMenu) && Play.Shown(M.uiLevelMenu));

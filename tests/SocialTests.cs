@@ -36,7 +36,7 @@ public class SocialTests : GameTest
         EngineHost.LoadScene("MenuSence");
         UIOptions options = CtrlMenuUIController.uiOption;
         options.Show();
-        options.FBLogin();
+        Press(options, "LoginBtn");
 
         UserItem user = Singleton<DataUser>.Instance.userItem;
         Assert.Equal(("100", "Me"), (user._id, user._name));
@@ -49,15 +49,15 @@ public class SocialTests : GameTest
         UITipBoxLoginSucceed tip = CtrlMenuUIController.uiTipBoxLoginSucceed;
         Assert.True(tip.gameObject.activeSelf && tip.mSucceed.activeSelf && !tip.mFail.activeSelf);
 
-        options.FBLogout();
+        Press(options, "LogoutBtn");
         Assert.True(FB.IsLoggedIn && CtrlMenuUIController.uiTip500_NyLogout.gameObject.activeSelf);
-        CtrlMenuUIController.uiTip500_NyLogout.Logout();
+        Press(CtrlMenuUIController.uiTip500_NyLogout, "LogoutBtn");
         Assert.False(FB.IsLoggedIn);
         Assert.Null(Singleton<DataUser>.Instance.userItem._id);
         Assert.True(options.mLoginBtn.activeSelf && !options.mLogoutBtn.activeSelf);
         Assert.True(CtrlMenuUIController.uiTipFloatSucceed.mSucceed.activeSelf);
 
-        options.FBLogin();
+        Press(options, "LoginBtn");
         Assert.True(FB.IsLoggedIn);
         Assert.Single(Gifts, m => m.data == "5");
     }
@@ -69,7 +69,7 @@ public class SocialTests : GameTest
         FB.Graph.LoginAccepted = false;
         EngineHost.LoadScene("MenuSence");
         CtrlMenuUIController.uiOption.Show();
-        CtrlMenuUIController.uiOption.FBLogin();
+        Press(CtrlMenuUIController.uiOption, "LoginBtn");
 
         UITipBoxLoginSucceed tip = CtrlMenuUIController.uiTipBoxLoginSucceed;
         Assert.True(tip.gameObject.activeSelf && tip.mFail.activeSelf && !tip.mSucceed.activeSelf);
@@ -93,10 +93,10 @@ public class SocialTests : GameTest
         Assert.All(items, i => Assert.True(i.toggle.isOn));
         foreach (UIFirendsItemAskStr i in items)
             i.toggle.isOn = false;
-        dialog.Invite(); // nobody selected: nothing goes out
+        Press(dialog, "InviteBtn"); // nobody selected: nothing goes out
         Assert.Empty(FB.Sent.Requests);
         items[0].toggle.isOn = items[1].toggle.isOn = true;
-        dialog.Invite();
+        Press(dialog, "InviteBtn");
 
         Assert.Equal(new[] { "i0", "i1" }, FB.Sent.Requests.Single().To);
         Assert.False(dialog.gameObject.activeSelf);
@@ -107,7 +107,7 @@ public class SocialTests : GameTest
 
         dialog.Show();
         dialog.CreatInvitableFriendsItem();
-        dialog.Invite();
+        Press(dialog, "InviteBtn");
         Assert.Equal(3, friends.GetTodayInvitedNumber());
         Assert.Single(Gifts, m => m.message == "Invite users reward");
 
@@ -128,12 +128,12 @@ public class SocialTests : GameTest
         dialog.CreatAskStrFriendsItem();
         Assert.Equal(3, Items(dialog.GridParent).Length);
         dialog.SelectAll(false);
-        dialog.AskForBtn();
+        Press(dialog, "AskForBtn");
         Assert.Empty(FB.Sent.Requests);
 
         dialog.SelectAll(true);
         Items(dialog.GridParent)[2].toggle.isOn = false;
-        dialog.AskForBtn();
+        Press(dialog, "AskForBtn");
         SentRequest sent = FB.Sent.Requests.Single();
         Assert.Equal((OGActionType?)OGActionType.ASKFOR, sent.ActionType);
         Assert.Equal(new[] { "f0", "f1" }, sent.To);
@@ -176,7 +176,7 @@ public class SocialTests : GameTest
         Transform canvas = GameObject.Find("Canvas").transform;
         int replied = 0;
         UIMessageItemSend item = UIMessageItemSend.Create(canvas, requests[0], () => replied++);
-        item.OnSend();
+        Press(item, "SendBtn");
 
         Assert.Equal(1, replied);
         SentRequest sent = FB.Sent.Requests.Single();
@@ -188,7 +188,7 @@ public class SocialTests : GameTest
 
         FB.LogOut();
         UIMessageItemSend other = UIMessageItemSend.Create(canvas, requests[0], () => replied++);
-        other.OnSend();
+        Press(other, "SendBtn");
         EngineHost.Step();
         Assert.Equal(1, replied);
         Assert.Single(requests);

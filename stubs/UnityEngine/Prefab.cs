@@ -1,4 +1,8 @@
-// Stands in for the Unity engine's prefabs: builds object trees from the JSON prefab files (format in notes/SPEC.md).
+// Stands in for the Unity engine's prefabs: builds object trees from the JSON prefab files.
+// A file is one object: {"name", "tag", "active", "position": [x, y, z], "components": {type name: {field: value}},
+// "children": [objects]}. A field's value is JSON; a Vector3 or Color is an array, an enum its name, an engine
+// object a reference (see Reference). A Button's "onClick" lists the calls a press makes, each
+// {"target": reference, "method": "Component.Method"} for a method with no argument.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -67,9 +71,20 @@ namespace UnityEngine
                 FieldInfo f = t.GetField(name, flags);
                 if (f != null) { f.SetValue(target, Value(f.FieldType, value, root)); return; }
                 PropertyInfo p = t.GetProperty(name, flags);
+                if (p != null && p.GetValue(target) is UI.Button.ButtonClickedEvent onClick) { Listen(onClick, value, root); return; }
                 if (p != null && p.CanWrite) { p.SetValue(target, Value(p.PropertyType, value, root)); return; }
             }
             throw new InvalidOperationException("prefab: " + target.GetType().Name + " has no field " + name);
+        }
+
+        static void Listen(UI.Button.ButtonClickedEvent onClick, JToken calls, GameObject root)
+        {
+            foreach (JToken call in calls)
+            {
+                string[] method = ((string)call["method"]).Split('.');
+                Object target = Reference(FindType(method[0]), (string)call["target"], root);
+                onClick.AddListener((Events.UnityAction)Delegate.CreateDelegate(typeof(Events.UnityAction), target, method[1]));
+            }
         }
 
         static object Value(Type type, JToken v, GameObject root)
