@@ -8,9 +8,6 @@ namespace UnityEngine
         public Vector3 min, max;
 
         public Bounds(Vector3 min, Vector3 max) { this.min = min; this.max = max; }
-
-        public Vector3 center => (min + max) / 2f;
-        public Vector3 size => max - min;
     }
 
     public abstract class Collider : Component

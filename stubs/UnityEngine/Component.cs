@@ -15,12 +15,9 @@ namespace UnityEngine
         internal override void SetName(string value) => gameObject.name = value;
 
         public T GetComponent<T>() => gameObject.GetComponent<T>();
-        public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
-            gameObject.SendMessage(methodName, value, options);
         public void BroadcastMessage(string methodName, SendMessageOptions options = SendMessageOptions.RequireReceiver) =>
             gameObject.BroadcastMessage(methodName, options);
     }
@@ -65,8 +62,6 @@ namespace UnityEngine
             }
             return StartCoroutine((IEnumerator)m.Invoke(this, null));
         }
-
-        public void StopCoroutine(Coroutine routine) { if (routine is not null) Engine.Finish(routine); }
 
         public void StopAllCoroutines() { foreach (Coroutine co in Engine.coroutines.ToArray()) if (ReferenceEquals(co.owner, this)) Engine.Finish(co); }
     }

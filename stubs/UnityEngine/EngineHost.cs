@@ -200,7 +200,7 @@ namespace UnityEngine
             if (co.wait is WaitForSeconds w) co.resumeAt = Time.now + w.seconds;
         }
 
-        // null (or anything else) = the next frame; WaitForSeconds on game time; WWW and the like until done; a Coroutine until it ends.
+        // null (or anything else) = the next frame; WaitForSeconds on game time; WWW and the like until done.
         static bool Ready(Coroutine co)
         {
             if (co.done || co.frame >= frame || co.wait is WaitForEndOfFrame) return false;
@@ -208,7 +208,6 @@ namespace UnityEngine
             {
                 case WaitForSeconds _: return Time.now >= co.resumeAt - 1e-6;
                 case IStubYield y: return y.Done;
-                case Coroutine other: return other.done;
                 default: return true;
             }
         }

@@ -62,13 +62,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() { foreach (Component c in components) if (c is T t) return t; return default; }
 
-        public T[] GetComponents<T>()
-        {
-            var found = new List<T>();
-            foreach (Component c in components) if (c is T t) found.Add(t);
-            return found.ToArray();
-        }
-
         // Itself, then its children depth first; children that are not active (activeSelf) are skipped with their subtrees.
         public T GetComponentInChildren<T>(bool includeInactive = false)
         {

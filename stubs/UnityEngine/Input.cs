@@ -26,7 +26,6 @@ namespace UnityEngine
 
         // Host feed, for the next frame.
         public static void AddTouch(Vector2 position, TouchPhase phase) => nextTouches.Add(new Touch { position = position, phase = phase });
-        public static void SetKeyUp(KeyCode key) => nextUp.Add(key);
         public static void SetKeyDown(KeyCode key) => nextDown.Add(key);
 
         // The fed input becomes this frame's; after the frame it is gone.

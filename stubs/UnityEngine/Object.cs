@@ -29,7 +29,6 @@ namespace UnityEngine
             if (original is GameObject g && g.prefab != null) return Prefab.Instantiate(g);
             throw new NotSupportedException("the engine stand-in instantiates prefab assets only: " + original.name);
         }
-        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
 
         public static void Destroy(Object obj)
         {

@@ -17,9 +17,7 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
         public Collider collider { get; internal set; }
-        public Transform transform { get { Rigidbody rb = collider.GetComponentInParent<Rigidbody>(); return rb != null ? rb.transform : collider.transform; } }
     }
 
     public struct ContactPoint
@@ -45,10 +43,9 @@ namespace UnityEngine
         static bool Live(Collider c) => c != null && c.enabled && c.gameObject.activeInHierarchy;
         static Collider[] LiveColliders() => Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToArray();
 
-        public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore = true)
+        public static void IgnoreCollision(Collider collider1, Collider collider2)
         {
-            if (ignore) { ignored.Add((collider1, collider2)); ignored.Add((collider2, collider1)); }
-            else { ignored.Remove((collider1, collider2)); ignored.Remove((collider2, collider1)); }
+            ignored.Add((collider1, collider2)); ignored.Add((collider2, collider1));
         }
 
         public static Collider[] OverlapSphere(Vector3 position, float radius)
@@ -81,7 +78,7 @@ namespace UnityEngine
                 }
                 if (miss || inside || enter > exit || enter >= best) continue;
                 best = enter;
-                hitInfo = new RaycastHit { point = ray.origin + ray.direction * enter, distance = enter, collider = c };
+                hitInfo = new RaycastHit { point = ray.origin + ray.direction * enter, collider = c };
             }
             return hitInfo.collider != null;
         }

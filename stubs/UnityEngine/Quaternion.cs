@@ -64,28 +64,5 @@ namespace UnityEngine
                 (xy + wz) * v.x + (1 - (xx + zz)) * v.y + (yz - wx) * v.z,
                 (xz - wy) * v.x + (yz + wx) * v.y + (1 - (xx + yy)) * v.z);
         }
-
-        // Angles in degrees, each in [0, 360), such that Euler(eulerAngles) gives this rotation back.
-        public Vector3 eulerAngles
-        {
-            get
-            {
-                float m12 = 2 * (y * z - w * x), m02 = 2 * (x * z + w * y), m22 = 1 - 2 * (x * x + y * y);
-                float m10 = 2 * (x * y + w * z), m11 = 1 - 2 * (x * x + z * z);
-                float m20 = 2 * (x * z - w * y), m00 = 1 - 2 * (y * y + z * z);
-                double ex = Math.Asin(Math.Clamp(-m12, -1f, 1f)), ey, ez;
-                if (Math.Abs(m12) < 0.9999f) { ey = Math.Atan2(m02, m22); ez = Math.Atan2(m10, m11); }
-                else { ey = Math.Atan2(-m20, m00); ez = 0; }
-                return new Vector3(Deg(ex), Deg(ey), Deg(ez));
-            }
-        }
-
-        static float Deg(double rad)
-        {
-            float d = (float)(rad * 180 / Math.PI) % 360f;
-            return d < 0 ? d + 360f : d;
-        }
-
-        public override string ToString() => $"({x:F5}, {y:F5}, {z:F5}, {w:F5})";
     }
 }

@@ -35,7 +35,6 @@ namespace UnityEngine
             return cache[path] = loaded;
         }
 
-        public static T Load<T>(string path) where T : Object => Load(path) as T;
 
         internal static void Clear() => cache.Clear();
     }

@@ -9,7 +9,7 @@ namespace UnityEngine
 
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
 
-        // Any bytes are taken; a PNG's or JPEG's own size replaces the texture's size.
+        // Any bytes are taken; a PNG's own size replaces the texture's size.
         public bool LoadImage(byte[] data)
         {
             if (data == null || data.Length == 0) return false;
@@ -17,15 +17,6 @@ namespace UnityEngine
             if (data.Length >= 24 && data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
             {
                 width = Int(data, 16, 4); height = Int(data, 20, 4);
-            }
-            else if (data.Length > 4 && data[0] == 0xFF && data[1] == 0xD8)
-            {
-                for (int i = 2; i + 9 < data.Length && data[i] == 0xFF;)
-                {
-                    byte m = data[i + 1];
-                    if (m >= 0xC0 && m <= 0xCF && m != 0xC4 && m != 0xC8 && m != 0xCC) { height = Int(data, i + 5, 2); width = Int(data, i + 7, 2); break; }
-                    i += 2 + Int(data, i + 2, 2);
-                }
             }
             return true;
         }

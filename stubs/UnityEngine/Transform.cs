@@ -1,10 +1,9 @@
 // Stands in for the Unity engine's Transform and RectTransform: local position, rotation and scale composed through the parents.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform parentT;
         internal readonly List<Transform> children = new List<Transform>();
@@ -71,8 +70,6 @@ namespace UnityEngine
         }
 
         public int childCount => children.Count;
-        public Transform GetChild(int index) => children[index];
-        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
 
         // A child by name, or a path of names joined by "/"; inactive children are found too.
         public Transform Find(string name)

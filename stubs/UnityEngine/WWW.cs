@@ -2,7 +2,6 @@
 using System;
 using System.IO;
 using System.Net.Http;
-using System.Text;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -38,7 +37,6 @@ namespace UnityEngine
         public bool isDone => task.IsCompleted;
         bool IStubYield.Done => isDone;
         public byte[] bytes => isDone ? task.Result.Item1 : new byte[0];
-        public string text => Encoding.UTF8.GetString(bytes);
         public string error => isDone ? task.Result.Item2 : null;
     }
 }
