@@ -1,4 +1,4 @@
-// Stands in for the Unity engine's restart of the outside parts: clears their state (EngineHost.Reset calls it).
+// Stands in for the Unity engine's restart of the outside parts: clears their state, but for the Facebook service's side (EngineHost.Reset calls it).
 internal static class StubParts
 {
     internal static void Reset()

@@ -1,13 +1,14 @@
 using System;
 using System.IO;
+using Facebook.Unity;
 using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test starts the program afresh on empty save data in a folder of its own, with the scenes
-/// registered as the start registers them.
+/// Each test starts the program afresh on empty save data in a folder of its own and an empty Facebook
+/// service, with the scenes registered as the start registers them.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
@@ -16,12 +17,13 @@ public abstract class GameTest : IDisposable
         Application.persistentDataPath = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(Application.persistentDataPath);
         EngineHost.Reset();
+        FB.HostClear();
         PlayerPrefs.DeleteAll();
         EngineHost.Errors.Clear();
         Scenes.RegisterAll();
     }
 
-    /// <summary>A restart of the program: every object gone, the saves read again from their file.</summary>
+    /// <summary>A restart of the program: every object gone, the saves read again from their file, the Facebook service as it was.</summary>
     protected static void Restart()
     {
         EngineHost.Reset();

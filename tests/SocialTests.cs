@@ -238,4 +238,42 @@ public class SocialTests : GameTest
         Assert.Equal("https://example.com/game", FB.Sent.Shares.Single().Link.ToString());
         Assert.Single(FB.Sent.Invites);
     }
+
+    [Fact] // job 25: the share dialog cancelled
+    public void CancelledShare_AnswersFalse_SendsNothing()
+    {
+        FillGraph(0, 0);
+        FB.Graph.ShareAccepted = false;
+        LoginInMenu();
+        var shared = new List<bool>();
+        Singleton<FBSdk>.Instance.Share("", "https://example.com/game", "Tank", "Play", "", "https://example.com/p.png", "", r => shared.Add(r));
+        Assert.Equal(new[] { false }, shared);
+        Assert.Empty(FB.Sent.Shares);
+    }
+
+    [Fact] // job 25: the app invite dialog cancelled
+    public void CancelledAppInvite_CallsNothingBack_SendsNothing()
+    {
+        FillGraph(0, 0);
+        FB.Graph.InviteAccepted = false;
+        LoginInMenu();
+        int invited = 0;
+        Singleton<FBSdk>.Instance.Share2All(() => invited++);
+        Assert.Equal(0, invited);
+        Assert.Empty(FB.Sent.Invites);
+    }
+
+    [Fact] // a restart of the game: the service keeps its graph and what was sent, the game is logged out
+    public void Restart_KeepsTheServiceSide_LogsTheGameOut()
+    {
+        FillGraph(2, 0);
+        LoginInMenu();
+        Singleton<DataMessage>.Instance.SendLife2Friends(Singleton<DataFriends>.Instance.GetSendableFriendList().Take(1).ToList(), null);
+
+        Restart();
+        Assert.False(FB.IsLoggedIn);
+        Assert.Equal(new[] { "f0" }, FB.Sent.Requests.Single().To);
+        LoginInMenu();
+        Assert.NotNull(Singleton<DataFriends>.Instance.GetFriend("f1"));
+    }
 }

@@ -6,8 +6,8 @@ using Newtonsoft.Json;
 
 namespace Facebook.Unity
 {
-    public enum HttpMethod { GET, POST, DELETE }
-    public enum OGActionType { SEND, ASKFOR, TURN }
+    public enum HttpMethod { GET, DELETE }
+    public enum OGActionType { SEND, ASKFOR }
 
     public delegate void InitDelegate();
     public delegate void HideUnityDelegate(bool isUnityShown);
@@ -54,7 +54,8 @@ namespace Facebook.Unity
         public List<GraphUser> Invitable = new List<GraphUser>();
         public List<GraphRequest> Requests = new List<GraphRequest>();
         public bool LoginAccepted = true;   // false: the login dialog is cancelled
-        public string LoginError;           // set: the login answers with this error
+        public bool ShareAccepted = true;   // false: the share dialog is cancelled
+        public bool InviteAccepted = true;  // false: the app invite dialog is cancelled
     }
 
     // Host side: what the game sent (successful sends only).
@@ -71,7 +72,8 @@ namespace Facebook.Unity
 
     /// <summary>
     /// Callbacks run at once. Every call but Init and LogOut answers an Error while not logged in.
-    /// An app request with no recipients answers Cancelled (the dialog closed with nobody chosen).
+    /// An app request with no recipients answers Cancelled (the dialog closed with nobody chosen); a share
+    /// or an app invite answers Cancelled when the host's graph says its dialog is cancelled.
     /// </summary>
     public static class FB
     {
@@ -82,10 +84,16 @@ namespace Facebook.Unity
         static int nextId = 1000;
         const string NotLoggedIn = "not logged in";
 
+        // A restart of the game ends its session only: the graph and what was sent are the service's and stay.
         internal static void HostReset()
         {
-            Graph = new Graph(); Sent = new SentLog();
-            IsInitialized = false; IsLoggedIn = false; nextId = 1000;
+            IsInitialized = false; IsLoggedIn = false;
+        }
+
+        // The service emptied: a new graph, nothing sent.
+        public static void HostClear()
+        {
+            Graph = new Graph(); Sent = new SentLog(); nextId = 1000;
         }
 
         public static void Init(InitDelegate onInitComplete = null, HideUnityDelegate onHideUnity = null, string authResponse = null)
@@ -98,7 +106,6 @@ namespace Facebook.Unity
         {
             Result r;
             if (!IsInitialized) r = Result.Fail("FB.Init has not been called");
-            else if (!string.IsNullOrEmpty(Graph.LoginError)) r = Result.Fail(Graph.LoginError);
             else if (!Graph.LoginAccepted) r = Result.Cancel();
             else
             {
@@ -223,6 +230,7 @@ namespace Facebook.Unity
             Uri picture, string mediaSource, FacebookDelegate<IShareResult> callback)
         {
             if (!IsLoggedIn) { callback?.Invoke(Result.Fail(NotLoggedIn)); return; }
+            if (!Graph.ShareAccepted) { callback?.Invoke(Result.Cancel()); return; }
             Sent.Shares.Add(new SentShare(toId, link, linkName, linkCaption, linkDescription, picture, mediaSource));
             callback?.Invoke(Result.Ok(new Dictionary<string, object> { ["id"] = Graph.Me.Id + "_" + nextId++ }));
         }
@@ -232,6 +240,7 @@ namespace Facebook.Unity
             public static void AppInvite(Uri appLinkUrl, Uri previewImageUrl, FacebookDelegate<IAppInviteResult> callback)
             {
                 if (!IsLoggedIn) { callback?.Invoke(Result.Fail(NotLoggedIn)); return; }
+                if (!Graph.InviteAccepted) { callback?.Invoke(Result.Cancel()); return; }
                 Sent.Invites.Add(new SentInvite(appLinkUrl, previewImageUrl));
                 callback?.Invoke(Result.Ok(new Dictionary<string, object> { ["didComplete"] = true }));
             }

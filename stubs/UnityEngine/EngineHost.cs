@@ -26,8 +26,8 @@ namespace UnityEngine
         public static void Run(float seconds) => Step((int)Math.Round(seconds / 0.02f));
 
         // A program restart: every object destroyed at once (OnDisable/OnDestroy, as on quitting), coroutines
-        // dropped, Time back to 0, input cleared, PlayerPrefs read again from its file, the outside parts reset.
-        // Scene registrations and Errors stay.
+        // dropped, Time back to 0, input cleared, PlayerPrefs read again from its file, the outside parts reset
+        // (the Facebook service keeps its side). Scene registrations and Errors stay.
         public static void Reset()
         {
             for (int i = 0; i < 10 && Engine.objects.Count > 0; i++)
