@@ -26,8 +26,8 @@ namespace UnityEngine
         public static void Run(float seconds) => Step((int)Math.Round(seconds / 0.02f));
 
         // A program restart: every object destroyed at once (OnDisable/OnDestroy, as on quitting), coroutines
-        // dropped, Time back to 0, input cleared, PlayerPrefs read again from its file, the outside parts reset.
-        // Scene registrations and Errors stay.
+        // dropped, Time back to 0, input cleared, PlayerPrefs read again from its file, the outside parts reset
+        // (the Facebook service keeps its side). Scene registrations and Errors stay.
         public static void Reset()
         {
             for (int i = 0; i < 10 && Engine.objects.Count > 0; i++)
@@ -200,7 +200,7 @@ namespace UnityEngine
             if (co.wait is WaitForSeconds w) co.resumeAt = Time.now + w.seconds;
         }
 
-        // null (or anything else) = the next frame; WaitForSeconds on game time; WWW and the like until done; a Coroutine until it ends.
+        // null (or anything else) = the next frame; WaitForSeconds on game time; WWW and the like until done.
         static bool Ready(Coroutine co)
         {
             if (co.done || co.frame >= frame || co.wait is WaitForEndOfFrame) return false;
@@ -208,7 +208,6 @@ namespace UnityEngine
             {
                 case WaitForSeconds _: return Time.now >= co.resumeAt - 1e-6;
                 case IStubYield y: return y.Done;
-                case Coroutine other: return other.done;
                 default: return true;
             }
         }
