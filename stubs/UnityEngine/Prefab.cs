@@ -1,7 +1,7 @@
 // Stands in for the Unity engine's prefabs: builds object trees from the JSON prefab files.
 // A file is one object: {"name", "tag", "active", "position": [x, y, z], "components": {type name: {field: value}},
-// "children": [objects]}. A field's value is JSON; a Vector3 or Color is an array, an enum its name, an engine
-// object a reference (see Reference). A Button's "onClick" lists the calls a press makes, each
+// "children": [objects]}. A field's value is JSON; a Vector3 or Color is an array, an enum its name, an object
+// a reference (see Reference). A Button's "onClick" lists the calls a press makes, each
 // {"target": reference, "method": "Component.Method"} for a method with no argument.
 using System;
 using System.Collections;
@@ -91,17 +91,8 @@ namespace UnityEngine
         {
             if (v.Type == JTokenType.Null) return null;
             if (type == typeof(Vector3)) return new Vector3((float)v[0], (float)v[1], (float)v[2]);
-            if (type == typeof(Vector2)) return new Vector2((float)v[0], (float)v[1]);
             if (type == typeof(Color)) return new Color((float)v[0], (float)v[1], (float)v[2], v.Count() > 3 ? (float)v[3] : 1f);
             if (type.IsEnum) return v.Type == JTokenType.String ? Enum.Parse(type, (string)v) : Enum.ToObject(type, (int)v);
-            if (type.IsArray)
-            {
-                Type e = type.GetElementType();
-                var array = Array.CreateInstance(e, v.Count());
-                int i = 0;
-                foreach (JToken x in v) array.SetValue(Value(e, x, root), i++);
-                return array;
-            }
             if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
             {
                 var list = (IList)Activator.CreateInstance(type);
@@ -113,11 +104,9 @@ namespace UnityEngine
         }
 
         // "Prefabs/X" = that prefab's asset, else a path of names from the root ("." = the root);
-        // a component-typed field gets that object's component; other engine objects come from Resources.
+        // a component-typed field gets that object's component.
         static Object Reference(Type type, string path, GameObject root)
         {
-            if (type != typeof(GameObject) && type != typeof(Object) && !typeof(Component).IsAssignableFrom(type))
-                return Resources.Load(path) ?? throw new InvalidOperationException("prefab: no resource " + path);
             GameObject g = path.StartsWith("Prefabs/") ? Resources.Load(path) as GameObject
                 : path == "." ? root : root.transform.Find(path)?.gameObject;
             if (g is null) throw new InvalidOperationException("prefab " + root.name + ": no object " + path);
