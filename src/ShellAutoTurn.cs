@@ -15,6 +15,7 @@ public class ShellAutoTurn : Shell
     private bool mGetTank = false;//是否获取到坦克
     private bool mIsReady;
     private float mRotateRad = 0F;
+    private float mBeginSpeed;
 
     /// <summary>
     /// 初始化
@@ -22,11 +23,6 @@ public class ShellAutoTurn : Shell
     void Awake()
     {
         mMaxHP = 1;
-        mTankX = 0F;
-        mTankZ = 0F;
-        mGetTank = false;
-        mIsReady = false;
-        mRotateRad = 0F;
         if (mSide == Define.Side.player)
         {
             mName = "Shell_AutoTurn_Player";
@@ -39,6 +35,20 @@ public class ShellAutoTurn : Shell
                 mSpeed += 0.05f;
             }
         }
+        mBeginSpeed = mSpeed;
+    }
+
+    /// <summary>
+    /// A pooled shell is switched on for each flight, which starts afresh.
+    /// </summary>
+    void OnEnable()
+    {
+        mTankX = 0F;
+        mTankZ = 0F;
+        mGetTank = false;
+        mIsReady = false;
+        mRotateRad = 0F;
+        mSpeed = mBeginSpeed;
     }
 
     /// <summary>
@@ -133,7 +143,7 @@ public class ShellAutoTurn : Shell
     }
 
     /// <summary>
-    /// After 0.1 s the shell turns by the offset and triples its speed, and it does this once only.
+    /// After 0.1 s the shell turns by the offset and triples its speed, once per flight.
     /// </summary>
     IEnumerator DoRotate()
     {

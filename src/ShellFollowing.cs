@@ -14,9 +14,6 @@ public class ShellFollowing : Shell
     void Awake()
     {
         mMaxHP = 1;
-        mGetTarget = false;
-        mIsReady = false;
-        mIsFollowing = true;
         if (mSide == Define.Side.player)
         {
             mName = "Shell_Following_Player";
@@ -29,7 +26,14 @@ public class ShellFollowing : Shell
                 mSpeed += 0.05f;
             }
         }
-        // The shell follows for at most four seconds after Awake.
+    }
+
+    void OnEnable()
+    {
+        mGetTarget = false;
+        mIsReady = false;
+        mIsFollowing = true;
+        // The shell follows for at most four seconds of each flight.
         StartCoroutine(GiveUpFollowing());
     }
 

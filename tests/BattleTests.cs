@@ -181,6 +181,24 @@ public class BattleTests : GameTest
         Assert.Equal(1, Game.GetmEnemyExistNum());
     }
 
+    // The shell that killed the enemy is reloaded from the pool behind two fresh ones, which die
+    // on a stone; fired again, it must find the other enemy, now on the other side.
+    [Theory]
+    [InlineData("Shell_AutoTurn_Player")]
+    [InlineData("Shell_Following_Player")]
+    public void AReusedSeekingShellSeeksAfresh(string shell)
+    {
+        Begin(1, shell, Define.Mode.normal, new Vector3(3, 0, 4));
+        Tap(new Vector3(0.5f, 0, -4));
+        EngineHost.Run(1.2f);
+        Tap(new Vector3(6, 0, 2));
+        Tap(new Vector3(6, 0, 2));
+        Enemies[0].SetPosition(new Vector3(-3, 0, 4));
+        Tap(new Vector3(0.5f, 0, -4));
+        EngineHost.Run(0.8f);
+        Assert.Equal(0, Game.GetmEnemyExistNum());
+    }
+
     [Fact]
     public void NavigationShellTakesTwoHP()
     {
