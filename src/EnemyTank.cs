@@ -371,6 +371,7 @@ public class EnemyTank : TankAbstracts {
         while (true)
         {
             yield return new WaitForSeconds(1f);
+            this.AIEnemyAndEnemyDistance();
             if (mAIMoveDirection == 0)
             {
                 this.mAIDirection = 0;

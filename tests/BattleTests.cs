@@ -253,6 +253,16 @@ public class BattleTests : GameTest
         Assert.Equal(direction, typeof(EnemyTank).GetField("mAIMoveDirection", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(enemy));
     }
 
+    // The enemy above with all four quadrants blocked: its choice once a second keeps it still.
+    [Fact]
+    public void EnemyBlockedOnAllSidesStaysPut()
+    {
+        Begin(3, null, Define.Mode.normal, new Vector3(-4, 0, 4), new Vector3(-2, 0, 2), new Vector3(-6, 0, 6));
+        EnemyTank enemy = Enemies[0];
+        EngineHost.Run(1.5f);
+        Assert.Equal(new Vector3(-4, 0, 4), enemy.transform.position);
+    }
+
     // Job 7
     [Fact]
     public void ShootingBothEnemiesScoresShakesTheCameraAndWinsTheLevel()
