@@ -143,6 +143,17 @@ public class DataMessage : Singleton<DataMessage>
 			dataMessageSave = new DataMessageSave ();
 			SaveDataMessage ();
 		}
+
+		// A picture saved while still downloading is kept as its URL, so each kept sender fetches
+		// it again.
+		foreach(DataMessageItem item in dataMessageSave.listGetMessage)
+		{
+			item.user.FetchPicture();
+		}
+		foreach(DataMessageItem item in dataMessageSave.listSendMessage)
+		{
+			item.user.FetchPicture();
+		}
 	}
 
 	public void RefreshMessage()

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Facebook.Unity;
 using UnityEngine;
@@ -217,6 +218,22 @@ public class SocialTests : GameTest
         messages.CollectMessageReward(Gifts[1]);
         Assert.Equal(10, Singleton<DataUser>.Instance.vitality);
         Assert.Equal("g3", Gifts.Single().id);
+    }
+
+    [Fact] // job 19: a kept request shows its sender's cached picture after a restart
+    public void KeptRequest_ShowsTheSendersCachedPictureAfterARestart()
+    {
+        string picture = Path.Combine(Application.persistentDataPath, "f0.png");
+        File.WriteAllBytes(picture, new byte[] { 1 });
+        GraphUser friend = new GraphUser("f0", "Friend0", new System.Uri(picture).AbsoluteUri);
+        FillGraph(0, 0, Req("a1", friend, "askfor", "Ask for lifes"));
+        FB.Graph.Friends.Add(friend);
+        LoginInMenu();
+        EngineHost.Step(2);
+
+        Restart();
+        DataMessageItem request = Singleton<DataMessage>.Instance.GetListSendMessage().Single();
+        Assert.NotNull(UIMessageItemSend.Create(null, request).img.sprite);
     }
 
     [Fact] // job 25
