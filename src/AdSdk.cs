@@ -125,10 +125,10 @@ public class AdSdk : Singleton<AdSdk>
         {
             while (true)
             {
-                // Only the first '{' and the first '}' are taken each pass, and the matched span
-                // is removed afterwards, so the loop always ends.
+                // Only the first '{' and the first '}' after it are taken each pass, and the
+                // matched span is removed afterwards, so the loop always ends.
                 int fi = umengStr.IndexOf('{');
-                int bi = umengStr.IndexOf('}');
+                int bi = umengStr.IndexOf('}', fi + 1);
                 if (fi == -1 || bi == -1)
                 {
                     break;

@@ -30,6 +30,13 @@ public class AdTests : GameTest
         Assert.Equal((5, 1, 1, 0, 2), (p.wake_type, p.app_invite, p.show_type, p.back_game, p.pop_type));
     }
 
+    [Fact] // job 22: a stray "}" before the pairs is skipped
+    public void RemoteParameters_AStrayClosingBraceIsSkipped()
+    {
+        AndroidJavaObject.RemoteParams["in_app_banner_ctrl"] = "}x{pop_type=2}";
+        Assert.Equal(2, Singleton<UmengParams>.Instance.pop_type);
+    }
+
     [Theory] // job 22: the interstitial of the pause dialog, "+" a pause that shows one
     [InlineData("{pop_type=2}", 0, "-+")]
     [InlineData("{pop_type=0}", 0, "--")]
