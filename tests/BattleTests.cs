@@ -181,6 +181,24 @@ public class BattleTests : GameTest
         Assert.Equal(1, Game.GetmEnemyExistNum());
     }
 
+    // The shell that killed the enemy is reloaded from the pool behind two fresh ones, which die
+    // on a stone; fired again, it must find the other enemy, now on the other side.
+    [Theory]
+    [InlineData("Shell_AutoTurn_Player")]
+    [InlineData("Shell_Following_Player")]
+    public void AReusedSeekingShellSeeksAfresh(string shell)
+    {
+        Begin(1, shell, Define.Mode.normal, new Vector3(3, 0, 4));
+        Tap(new Vector3(0.5f, 0, -4));
+        EngineHost.Run(1.2f);
+        Tap(new Vector3(6, 0, 2));
+        Tap(new Vector3(6, 0, 2));
+        Enemies[0].SetPosition(new Vector3(-3, 0, 4));
+        Tap(new Vector3(0.5f, 0, -4));
+        EngineHost.Run(0.8f);
+        Assert.Equal(0, Game.GetmEnemyExistNum());
+    }
+
     [Fact]
     public void NavigationShellTakesTwoHP()
     {
@@ -233,6 +251,16 @@ public class BattleTests : GameTest
         EnemyTank enemy = Enemies[0];
         enemy.AIEnemyAndEnemyDistance();
         Assert.Equal(direction, typeof(EnemyTank).GetField("mAIMoveDirection", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(enemy));
+    }
+
+    // The enemy above with all four quadrants blocked: its choice once a second keeps it still.
+    [Fact]
+    public void EnemyBlockedOnAllSidesStaysPut()
+    {
+        Begin(3, null, Define.Mode.normal, new Vector3(-4, 0, 4), new Vector3(-2, 0, 2), new Vector3(-6, 0, 6));
+        EnemyTank enemy = Enemies[0];
+        EngineHost.Run(1.5f);
+        Assert.Equal(new Vector3(-4, 0, 4), enemy.transform.position);
     }
 
     // Job 7
