@@ -412,14 +412,14 @@ public class BattleTests : GameTest
         Press(TopBar, "PauseBtn");
         Press(CtrlUIBattleScenceController.uiPause, "OptionsBtn");
         EngineHost.Run(0.5f);
-        Assert.Equal(new UIDialog[] { CtrlUIBattleScenceController.uiOptions }, GameObject.Find("Canvas").GetComponentsInChildren<UIDialog>());
+        Assert.Equal(new UIDialog[] { CtrlUIBattleScenceController.uiOptions }, OpenDialogs());
         Input.SetKeyDown(KeyCode.Escape);
         EngineHost.Step(2);
-        Assert.Equal(new UIDialog[] { CtrlUIBattleScenceController.uiPause }, GameObject.Find("Canvas").GetComponentsInChildren<UIDialog>());
+        Assert.Equal(new UIDialog[] { CtrlUIBattleScenceController.uiPause }, OpenDialogs());
         Input.SetKeyDown(KeyCode.Escape);
         EngineHost.Step(2);
         Assert.False(Game.GetIsPause());
-        Assert.Equal(new UIDialog[] { TopBar }, GameObject.Find("Canvas").GetComponentsInChildren<UIDialog>());
+        Assert.Equal(new UIDialog[] { TopBar }, OpenDialogs());
     }
 
     [Fact]

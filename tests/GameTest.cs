@@ -29,6 +29,9 @@ public abstract class GameTest : IDisposable
         EngineHost.Reset();
     }
 
+    /// <summary>The dialogs open on the canvas, as UIOptions counts them.</summary>
+    public static UIDialog[] OpenDialogs() => GameObject.Find("Canvas").GetComponentsInChildren<UIDialog>();
+
     /// <summary>A player's press on the button at the path under the object, or on the object itself.</summary>
     public static void Press(Component on, string path = null)
     {

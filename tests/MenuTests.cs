@@ -197,10 +197,10 @@ public class MenuTests : GameTest
         Play.Menu();
         Press(M.uiMainMenu, "OptionsBtn");
         EngineHost.Run(0.5f);
-        Assert.Equal(new UIDialog[] { M.uiOption }, GameObject.Find("Canvas").GetComponentsInChildren<UIDialog>());
+        Assert.Equal(new UIDialog[] { M.uiOption }, OpenDialogs());
         Input.SetKeyDown(KeyCode.Escape);
         EngineHost.Step(2);
-        Assert.Equal(new UIDialog[] { M.uiMainMenu }, GameObject.Find("Canvas").GetComponentsInChildren<UIDialog>());
+        Assert.Equal(new UIDialog[] { M.uiMainMenu }, OpenDialogs());
     }
 
     // Job 21

@@ -71,7 +71,7 @@ namespace UnityEngine
                 FieldInfo f = t.GetField(name, flags);
                 if (f != null) { f.SetValue(target, Value(f.FieldType, value, root)); return; }
                 PropertyInfo p = t.GetProperty(name, flags);
-                if (p != null && p.GetValue(target) is UI.Button.ButtonClickedEvent onClick) { Listen(onClick, value, root); return; }
+                if (p != null && p.PropertyType == typeof(UI.Button.ButtonClickedEvent)) { Listen((UI.Button.ButtonClickedEvent)p.GetValue(target), value, root); return; }
                 if (p != null && p.CanWrite) { p.SetValue(target, Value(p.PropertyType, value, root)); return; }
             }
             throw new InvalidOperationException("prefab: " + target.GetType().Name + " has no field " + name);
