@@ -1,12 +1,26 @@
 using UnityEngine;
 
 /// <summary>
-/// The base the player defends; it explodes and is gone at no HP.
+/// The base the player defends; it explodes and is gone from the battle at no HP, and each battle
+/// begins with it standing whole again.
 /// </summary>
 public class Crystal : MonoBehaviour
 {
 	public Define.Side mSide = Define.Side.player;
 	public int mHP = 10;
+	// The HP the level gives it, taken again at the start of each battle.
+	int mFullHP;
+
+	void Awake()
+	{
+		mFullHP = mHP;
+	}
+
+	public void Restore()
+	{
+		mHP = mFullHP;
+		gameObject.SetActive(true);
+	}
 
 	/// <summary>
 	/// Damage is ignored unless the game is playing.
@@ -23,7 +37,7 @@ public class Crystal : MonoBehaviour
 			sdp.SetActive(true);
 			sdp.Play();
 			sdp.SetPosition(transform.position);
-			Destroy(gameObject);
+			gameObject.SetActive(false);
 		}
 	}
 

@@ -35,6 +35,8 @@ public class CtrlGameController : MonoBehaviour
         string senceName = UnityEngine.SceneManagement.SceneManager.GetActiveScene().name;
         Singleton<DataPresentSenceName>.Instance.SetPresentSenceName(senceName);
         mLevelID = senceName.Substring(senceName.IndexOf('_') + 1);
+        // Found once: a crystal gone in the last battle is inactive, and no lookup finds it.
+        mCrystal = FindObjectOfType<Crystal>();
     }
 
     void Start()
@@ -65,7 +67,7 @@ public class CtrlGameController : MonoBehaviour
         mIsPlaying = false;
         mScores = 0;
         mMode = Singleton<DataBattleMode>.Instance.GetBattleModeData().mode;
-        mCrystal = FindObjectOfType<Crystal>();
+        mCrystal.Restore();
 
         mPlayer = TankAbstracts.Create<TankAbstracts>(mPlayerPrefab);
         mPlayer.SetPosition(mPlayerPoint);
@@ -106,7 +108,7 @@ public class CtrlGameController : MonoBehaviour
         if (!mIsPlaying || mIsPause)
             return;
 
-        if (mPlayer == null || mCrystal == null)
+        if (mPlayer == null || !mCrystal.gameObject.activeSelf)
         {
             mIsPlaying = false;
             UmengStatistics.FailLevel(mMode.ToString(), int.Parse(mLevelID));

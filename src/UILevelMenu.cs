@@ -56,6 +56,18 @@ public class UILevelMenu : UIDialog
         }, null);
     }
 
+    /// <summary>
+    /// Back closes the level menu, and its owner, the main menu, comes back; a tip open over it
+    /// takes the back key alone.
+    /// </summary>
+    protected override void OnClose()
+    {
+        if (GameObject.Find("Canvas").GetComponentsInChildren<UIDialog>().Length == 1)
+        {
+            Close(true, null, true);
+        }
+    }
+
     private bool IsUnLock(Level level)
     {
         if (level.ID.Equals("1"))

@@ -293,9 +293,8 @@ public class BattleTests : GameTest
     public void LosingTheTankOrTheCrystalShowsTheFailureScreenWhichARetryLeaves(bool crystal)
     {
         Begin(1);
-        if (crystal)
-            TheCrystal.ReduceHP(10);
-        else
+        TheCrystal.ReduceHP(crystal ? 10 : 4);
+        if (!crystal)
             Game.GetPlayer().ReduceHP(3);
         EngineHost.Run(0.3f);
         Assert.False(Game.GetIsPlaying());
@@ -304,14 +303,14 @@ public class BattleTests : GameTest
         Assert.False(Shown(CtrlUIBattleScenceController.uiMissionComplete));
         Assert.False(Saved(2).NormalUnLock);
         Assert.Equal(0, Singleton<DataStatistics>.Instance.winTimes);
-        if (crystal)
-            return; // a retry does not bring a crystal back
+        Assert.Equal(crystal, TheCrystal == null);
 
         Press(TopBar, "PauseBtn");
         Press(CtrlUIBattleScenceController.uiPause, "RetryBtn");
-        EngineHost.Step(2);
+        EngineHost.Run(0.5f);
         Assert.True(Game.GetIsPlaying());
         Assert.False(Shown(CtrlUIBattleScenceController.uiMissionField));
+        Assert.Equal((10, new Vector3(0, 0, -14)), (TheCrystal.GetHP(), TheCrystal.transform.position));
     }
 
     // Job 9

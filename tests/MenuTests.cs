@@ -117,7 +117,7 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void WithNoStaminaATileShowsTheStaminaTipWhichTheBackKeyCloses()
+    public void WithNoStaminaATileShowsTheStaminaTipAndBackClosesItThenTheLevelMenu()
     {
         Play.Menu();
         for (int i = 0; i < 11; i++) Singleton<DataUser>.Instance.CutVitality();
@@ -128,8 +128,11 @@ public class MenuTests : GameTest
         Assert.False(Play.Shown(M.ui_Loading));
         Input.SetKeyDown(KeyCode.Escape);
         EngineHost.Step();
-        Assert.False(Play.Shown(M.uiTip500_Ny));
+        Assert.Equal(new UIDialog[] { M.uiLevelMenu }, OpenDialogs());
         Assert.Equal("MenuSence", SceneManager.GetActiveScene().name);
+        Input.SetKeyDown(KeyCode.Escape);
+        EngineHost.Step(2);
+        Assert.Equal(new UIDialog[] { M.uiMainMenu }, OpenDialogs());
     }
 
     // Job 20
