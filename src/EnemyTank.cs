@@ -154,30 +154,30 @@ public class EnemyTank : TankAbstracts {
         }
 
         //go to target
-        if (mTarget.transform.localPosition.z < this.transform.position.z)
+        if (mTarget.transform.position.z < this.transform.position.z)
         {
-            if (mTarget.transform.localPosition.x > this.transform.position.x)
+            if (mTarget.transform.position.x > this.transform.position.x)
             {
                 mAIMoveDirection = 1;
             }
         }
-        if (mTarget.transform.localPosition.z < this.transform.position.z)
+        if (mTarget.transform.position.z < this.transform.position.z)
         {
-            if (mTarget.transform.localPosition.x < this.transform.position.x)
+            if (mTarget.transform.position.x < this.transform.position.x)
             {
                 mAIMoveDirection = 2;
             }
         }
-        if (mTarget.transform.localPosition.z > this.transform.position.z)
+        if (mTarget.transform.position.z > this.transform.position.z)
         {
-            if (mTarget.transform.localPosition.x < this.transform.position.x)
+            if (mTarget.transform.position.x < this.transform.position.x)
             {
                 mAIMoveDirection = -1;
             }
         }
-        if (mTarget.transform.localPosition.z > this.transform.position.z)
+        if (mTarget.transform.position.z > this.transform.position.z)
         {
-            if (mTarget.transform.localPosition.x > this.transform.position.x)
+            if (mTarget.transform.position.x > this.transform.position.x)
             {
                 mAIMoveDirection = -2;
             }
@@ -220,15 +220,12 @@ public class EnemyTank : TankAbstracts {
                     if(!mIsWaitForFire)
                     {
                         StartCoroutine(WaitForFire());
-                        // The triple shell starts three shots with the turret turned -5, +5 and 0
-                        // degrees; the turret ends back at its starting angle.
+                        // The triple shell starts three shots, at the aim and turned -5 and +5
+                        // degrees from it when they fire; the turret stays at its angle.
                         if (GetShellName().Equals("Shell_Triple"))
                         {
-							mTurretDirection = mTurretDirection - 5f;
-                            StartCoroutine(WaitForFire());
-							mTurretDirection = mTurretDirection + 10f;
-                            StartCoroutine(WaitForFire());
-							mTurretDirection = mTurretDirection - 5f;
+                            StartCoroutine(WaitForFire(-5f));
+                            StartCoroutine(WaitForFire(5f));
 						}
                         mIsWaitForFire = true;
                     }
@@ -240,7 +237,7 @@ public class EnemyTank : TankAbstracts {
         }
     }
 
-    IEnumerator WaitForFire()
+    IEnumerator WaitForFire(float turn = 0f)
     {
         // The delay grows with distance/15, clamped to 1.5, but values of 2 or more jump to 3.
         // Example: 27 units gives 1.8 s.
@@ -279,7 +276,9 @@ public class EnemyTank : TankAbstracts {
         bool isPlaying = CtrlGameController.gGameController.GetIsPlaying ();
         if (mIsPause == false && isPlaying == true && mFire == true)
         {
+            mTurretDirection += turn;
             Fire();
+            mTurretDirection -= turn;
         }
     }
 

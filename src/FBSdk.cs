@@ -323,7 +323,7 @@ public class FBSdk : Singleton<FBSdk>
 		    link: new System.Uri(url),
 		    linkName: urlTitle,
 		    linkCaption: caption,
-		    linkDescription: "Tank Castle is a fun and simple.\nFast paced Tank Castle action on your phone. \n", 
+		    linkDescription: description,
 		    picture: new System.Uri(picture),
 		    mediaSource: mediasource,
 		    callback: delegate(IShareResult result) {
@@ -475,6 +475,7 @@ public class FBSdk : Singleton<FBSdk>
 	           	success = true;
 				
 			} else {
+				errorMsg = result.Error;
 				Debug.Log("GetFriends error = " + result.Error);
 			}
 			

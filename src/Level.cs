@@ -102,7 +102,7 @@ public class Level
     public float maxUseTime;
     public int maxSurvivalScore;
 
-    public string ToString()
+    public override string ToString()
     {
         return "Level id = " + this.ID;
     }

@@ -56,7 +56,7 @@ public class ShellFollowing : Shell
                 }
             }
 
-            if (mGetTarget && mIsFollowing)
+            if (mGetTarget && mIsFollowing && mFireTarget != null)
             {
                 float z = mFireTarget.transform.position.z - transform.position.z;
                 float x = mFireTarget.transform.position.x - transform.position.x;

@@ -29,6 +29,7 @@ public class BattleTests : GameTest
 
     static EnemyTank[] Enemies => Object.FindObjectsOfType<EnemyTank>();
     static Shell[] Flying(Define.Side side) => Object.FindObjectsOfType<Shell>().Where(s => s.mSide == side).ToArray();
+    static float[] Yaws(Define.Side side) => Flying(side).Select(s => System.MathF.Round(Mathf.Atan2(s.transform.forward.x, s.transform.forward.z) * Mathf.Rad2Deg)).OrderBy(y => y).ToArray();
     static bool Shown(UIDialog d) => d.gameObject.activeSelf;
     static Crystal TheCrystal => Object.FindObjectOfType<Crystal>();
     static Level Saved(int id) => Singleton<DataLevel>.Instance.GetLevelList()[id - 1];
@@ -108,8 +109,17 @@ public class BattleTests : GameTest
         Begin(1, "Shell_Triple_Player");
         Assert.True(TopBar.mThree.gameObject.activeSelf);
         Tap(new Vector3(4, 0, -4));
-        float[] yaws = Flying(Define.Side.player).Select(s => System.MathF.Round(Mathf.Atan2(s.transform.forward.x, s.transform.forward.z) * Mathf.Rad2Deg)).OrderBy(y => y).ToArray();
-        Assert.Equal(new float[] { 40, 45, 50 }, yaws);
+        Assert.Equal(new float[] { 40, 45, 50 }, Yaws(Define.Side.player));
+    }
+
+    // The enemy's triple volley spreads about its aim at the player too (the turn made at the
+    // volley's start was undone before the shots went).
+    [Fact]
+    public void EnemyTripleShellFiresThreeShellsFiveDegreesApart()
+    {
+        Begin(2, null, Define.Mode.normal, Far, new Vector3(6, 0, -2));
+        StepUntil(() => Flying(Define.Side.enemy).Length > 0, 2);
+        Assert.Equal(new float[] { -140, -135, -130 }, Yaws(Define.Side.enemy));
     }
 
     [Fact]
@@ -197,6 +207,22 @@ public class BattleTests : GameTest
         Tap(new Vector3(0.5f, 0, -4));
         EngineHost.Run(0.8f);
         Assert.Equal(0, Game.GetmEnemyExistNum());
+    }
+
+    // A shell whose target is destroyed while it homes flies straight on.
+    [Fact]
+    public void FollowingShellFliesStraightOnOnceItsTargetIsDestroyed()
+    {
+        Begin(1, "Shell_Following_Player", Define.Mode.normal, new Vector3(3, 0, 4));
+        Tap(new Vector3(0.5f, 0, -4));
+        Shell shell = Flying(Define.Side.player).Single();
+        FieldInfo locked = typeof(ShellFollowing).GetField("mGetTarget", BindingFlags.NonPublic | BindingFlags.Instance);
+        StepUntil(() => (bool)locked.GetValue(shell), 1);
+        Enemies[0].ReduceHP(Enemies[0].GetHP());
+        EngineHost.Step(1);
+        Vector3 heading = shell.transform.forward;
+        EngineHost.Step(5);
+        Assert.Equal(heading, shell.transform.forward);
     }
 
     [Fact]

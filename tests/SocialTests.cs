@@ -218,6 +218,12 @@ public class SocialTests : GameTest
         messages.CollectMessageReward(Gifts[1]);
         Assert.Equal(10, Singleton<DataUser>.Instance.vitality);
         Assert.Equal("g3", Gifts.Single().id);
+
+        // A gift fetched on a later login, with no reward to save after it, outlives a restart.
+        FB.Graph.Requests.Add(Req("g4", Friend(0), "send", "Send lifes"));
+        LoginInMenu();
+        Restart();
+        Assert.Equal(new[] { "g3", "g4" }, Gifts.Select(m => m.id));
     }
 
     [Fact] // job 19: a kept request shows its sender's cached picture after a restart
