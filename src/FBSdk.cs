@@ -258,7 +258,7 @@ public class FBSdk : Singleton<FBSdk>
 	
 	/// <summary>
 	/// On success the ids come from the comma-separated "to" field of the result, so "12,34" gives
-	/// ["12","34"]. An empty "to" leaves the ids null.
+	/// ["12","34"]. An empty "to" leaves the ids null. A cancel counts as failure.
 	/// </summary>
 	public void InviteFriends(string[] selectedFriends, Callback<bool, string, string[]> cb) {
 		bool success = false;
@@ -286,7 +286,7 @@ public class FBSdk : Singleton<FBSdk>
 		    callback: delegate(IAppRequestResult result) {
 				Debug.Log("InviteFriends FB.AppRequest result = " + result.RawResult);
 				string errorMsg = string.Empty;
-           		if (string.IsNullOrEmpty(result.Error))
+           		if (string.IsNullOrEmpty(result.Error) && !result.Cancelled)
            		{      				
 					Debug.Log("result.RawResult = " + result.RawResult);
    					var resultDict = result.ResultDictionary;

@@ -97,6 +97,11 @@ public class SocialTests : GameTest
         Press(dialog, "InviteBtn"); // nobody selected: nothing goes out
         Assert.Empty(FB.Sent.Requests);
         items[0].toggle.isOn = items[1].toggle.isOn = true;
+        FB.Graph.RequestAccepted = false; // the request dialog cancelled: a failure, the dialog stays
+        Press(dialog, "InviteBtn");
+        Assert.True(dialog.gameObject.activeSelf && CtrlMenuUIController.uiTipFloatSucceed.mFail.activeSelf);
+        Assert.Equal(0, friends.GetTodayInvitedNumber());
+        FB.Graph.RequestAccepted = true;
         Press(dialog, "InviteBtn");
 
         Assert.Equal(new[] { "i0", "i1" }, FB.Sent.Requests.Single().To);

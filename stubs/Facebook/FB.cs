@@ -56,6 +56,7 @@ namespace Facebook.Unity
         public bool LoginAccepted = true;   // false: the login dialog is cancelled
         public bool ShareAccepted = true;   // false: the share dialog is cancelled
         public bool InviteAccepted = true;  // false: the app invite dialog is cancelled
+        public bool RequestAccepted = true; // false: an app request dialog is cancelled
     }
 
     // Host side: what the game sent (successful sends only).
@@ -72,8 +73,8 @@ namespace Facebook.Unity
 
     /// <summary>
     /// Callbacks run at once. Every call but Init and LogOut answers an Error while not logged in.
-    /// An app request with no recipients answers Cancelled (the dialog closed with nobody chosen); a share
-    /// or an app invite answers Cancelled when the host's graph says its dialog is cancelled.
+    /// An app request with no recipients answers Cancelled (the dialog closed with nobody chosen); an app
+    /// request, a share or an app invite answers Cancelled when the host's graph says its dialog is cancelled.
     /// </summary>
     public static class FB
     {
@@ -220,7 +221,7 @@ namespace Facebook.Unity
         {
             if (!IsLoggedIn) return Result.Fail(NotLoggedIn);
             string[] ids = to?.ToArray() ?? new string[0];
-            if (ids.Length == 0) return Result.Cancel();
+            if (ids.Length == 0 || !Graph.RequestAccepted) return Result.Cancel();
             var sent = new SentRequest((nextId++).ToString(), message, actionType, objectId, ids, data, title);
             Sent.Requests.Add(sent);
             return Result.Ok(new Dictionary<string, object> { ["request"] = sent.Id, ["to"] = string.Join(",", ids) });
