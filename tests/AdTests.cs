@@ -2,12 +2,12 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 22-24: ads by the remote parameters, analytics events and level keys, rating.</summary>
+/// <summary>Ads by the remote parameters, analytics events and level keys, rating.</summary>
 public class AdTests : GameTest
 {
     static int Count(string method) => AndroidJavaObject.Calls.Count(c => c.method == method);
 
-    [Theory] // job 22, and mend (a): AdSdk initialises itself, so the activity is called
+    [Theory] // AdSdk initialises itself, so the activity is called
     [InlineData("", false, "showBanner")]
     [InlineData("{show_type=0}", false, "hideBanner")]
     [InlineData("{show_type=2}", false, "hideBanner")]
@@ -21,7 +21,7 @@ public class AdTests : GameTest
         Assert.Equal(call, AndroidJavaObject.Calls.Single(c => c.method.EndsWith("Banner")).method);
     }
 
-    [Fact] // job 22: remote parameters read from {key=value} pairs, malformed ones leaving the defaults
+    [Fact] // Remote parameters read from {key=value} pairs, malformed ones leaving the defaults
     public void RemoteParameters_ReadFromBracedPairs_MalformedOnesKeepDefaults()
     {
         AndroidJavaObject.RemoteParams["notification_ctrl"] = "v2 {wake_type=5} {app_invite} {x=1=2}";
@@ -30,14 +30,14 @@ public class AdTests : GameTest
         Assert.Equal((5, 1, 1, 0, 2), (p.wake_type, p.app_invite, p.show_type, p.back_game, p.pop_type));
     }
 
-    [Fact] // job 22: a stray "}" before the pairs is skipped
+    [Fact] // A stray "}" before the pairs is skipped
     public void RemoteParameters_AStrayClosingBraceIsSkipped()
     {
         AndroidJavaObject.RemoteParams["in_app_banner_ctrl"] = "}x{pop_type=2}";
         Assert.Equal(2, Singleton<UmengParams>.Instance.pop_type);
     }
 
-    [Theory] // job 22: the interstitial of the pause dialog, "+" a pause that shows one
+    [Theory] // The interstitial of the pause dialog, "+" a pause that shows one
     [InlineData("{pop_type=2}", 0, "-+")]
     [InlineData("{pop_type=0}", 0, "--")]
     [InlineData("{pop_type=1}", 1, "--")]
@@ -64,7 +64,7 @@ public class AdTests : GameTest
         Assert.Equal(expected, shown);
     }
 
-    [Fact] // job 23
+    [Fact]
     public void Analytics_LevelKeysPaddedToTwoDigits_EventsWithTheirParameters()
     {
         EngineHost.LoadScene("Level_1");
@@ -79,7 +79,7 @@ public class AdTests : GameTest
             AndroidJavaObject.Calls.Select(c => c.method + " " + string.Join(" ", c.args)));
     }
 
-    [Theory] // job 24: the box after the first win and every tenth
+    [Theory] // The box after the first win and every tenth
     [InlineData(2, false)]
     [InlineData(10, true)]
     public void RateBox_OnTheFirstAndEveryTenthWin(int wins, bool shown)
@@ -88,7 +88,7 @@ public class AdTests : GameTest
         Assert.Equal(shown, Singleton<RateController>.Instance.IsShowRate());
     }
 
-    [Theory] // job 24: a rating is rewarded and recorded; the store opens above three stars
+    [Theory] // A rating is rewarded and recorded; the store opens above three stars
     [InlineData(4, 1)]
     [InlineData(3, 0)]
     public void Rating_RewardsRecordsAndStopsTheBox_StoreAboveThreeStars(int stars, int store)

@@ -48,7 +48,6 @@ public class BattleTests : GameTest
             EngineHost.Step(1);
     }
 
-    // Job 2
     [Fact]
     public void BattleStartsWithTheTanksReadyAndTheTopBarShown()
     {
@@ -65,7 +64,7 @@ public class BattleTests : GameTest
         Assert.Equal(1, Singleton<DataStatistics>.Instance.playTimes);
     }
 
-    // Job 3; a straight stick (mend a) used to leave the tank standing.
+    // A straight stick used to leave the tank standing.
     [Theory]
     [InlineData(1, 1f, 0f, 0f, 1f)]          // Player, stick straight up: +z
     [InlineData(4, 0f, 1f, 1f, 0f)]          // PlayerLV2, straight right: +x
@@ -84,7 +83,6 @@ public class BattleTests : GameTest
         Assert.Equal(3, Game.GetPlayerHP());
     }
 
-    // Job 4
     [Fact]
     public void TapFiresAShellTowardTheTappedPoint()
     {
@@ -146,7 +144,6 @@ public class BattleTests : GameTest
         Assert.Empty(Flying(Define.Side.player));
     }
 
-    // Job 5
     [Fact]
     public void ShellHitTakesOneHPShownOnTheHPBar()
     {
@@ -233,7 +230,7 @@ public class BattleTests : GameTest
         Assert.Equal(1, Game.GetPlayerHP());
     }
 
-    // Mend b: the area damage used to throw on the crystal.
+    // The area damage used to throw on the crystal.
     [Fact]
     public void NavigationShellLandingBesideTheCrystalTakesOneHP()
     {
@@ -247,7 +244,6 @@ public class BattleTests : GameTest
         Assert.Equal(9, crystal.GetHP());
     }
 
-    // Job 6
     [Theory]
     [InlineData(Define.Mode.normal, 0.5f, -2f, false, 0.75f)] // nearer the player: half of 1.5 s
     [InlineData(Define.Mode.hero, 4f, -13.5f, true, 0.15f)]   // nearer the crystal: a tenth
@@ -289,7 +285,6 @@ public class BattleTests : GameTest
         Assert.Equal(new Vector3(-4, 0, 4), enemy.transform.position);
     }
 
-    // Job 7
     [Fact]
     public void ShootingBothEnemiesScoresShakesTheCameraAndWinsTheLevel()
     {
@@ -312,7 +307,6 @@ public class BattleTests : GameTest
         Assert.Equal(1, Singleton<DataStatistics>.Instance.winTimes);
     }
 
-    // Job 8
     [Theory]
     [InlineData(false)]
     [InlineData(true)]
@@ -339,7 +333,6 @@ public class BattleTests : GameTest
         Assert.Equal((10, new Vector3(0, 0, -14)), (TheCrystal.GetHP(), TheCrystal.transform.position));
     }
 
-    // Job 9
     [Fact]
     public void SurvivalSendsEnemiesAgainUpToTheTotalAndSavesTheRun()
     {
@@ -380,7 +373,6 @@ public class BattleTests : GameTest
         Assert.False(Saved(2).NormalUnLock);
     }
 
-    // Job 10
     [Fact]
     public void BackKeyPausesTheBattleAndAgainResumesIt()
     {

@@ -11,7 +11,7 @@ public class DataTests : GameTest
     static DataUser User => Singleton<DataUser>.Instance;
     static DataLevel Levels => Singleton<DataLevel>.Instance;
 
-    // Job 13; with the mend (b): the part of a point already waited is kept.
+    // The part of a point already waited is kept.
     [Fact]
     public void StaminaIsSpentRefilledEvery600sCountedDownAndCappedAt10()
     {
@@ -35,7 +35,6 @@ public class DataTests : GameTest
         Assert.Equal("", User.GetCountDownTime());
     }
 
-    // Job 14
     [Fact]
     public void ProgressStatisticsModeSceneAndSettingsAreKeptAcrossARestart()
     {
@@ -59,7 +58,7 @@ public class DataTests : GameTest
         Assert.True(!s.BGAudio && s.ParticalAudio && !s.GamePadInLeft && s.Vibrate);
     }
 
-    // Mend (a): scores 100, 50, 80 keep 100 as the best and 80 as the last.
+    // Scores 100, 50, 80 keep 100 as the best and 80 as the last.
     [Theory]
     [InlineData(Define.Mode.normal)]
     [InlineData(Define.Mode.hero)]
@@ -89,7 +88,7 @@ public class DataTests : GameTest
         Assert.Equal(0, User.recoverBeginTime);
     }
 
-    // Job 26; with the mend (c): after a restart the cached avatar is shown.
+    // After a restart the cached avatar is shown.
     [Fact]
     public void FriendsAvatarsAreDownloadedCachedAndShownAfterARestart()
     {
@@ -117,7 +116,6 @@ public class DataTests : GameTest
         return Array.ConvertAll(CtrlMenuUIController.uiTip600_Invite.GetComponentsInChildren<UIFirendsItemAskStr>(), i => i.img);
     }
 
-    // Job 27
     [Fact]
     public void FpsCounterShowsTheFrameRateAndWithoutATextSwitchesOff()
     {

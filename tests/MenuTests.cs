@@ -32,7 +32,6 @@ public class MenuTests : GameTest
 {
     static AudioSource Music() => Singleton<SoundManager>.Instance.GetComponent<AudioSource>();
 
-    // Job 1
     [Fact]
     public void MenuStartShowsTheMainMenuOnlyWithBannerMusicAndFirstPlayGuides()
     {
@@ -54,7 +53,6 @@ public class MenuTests : GameTest
         Assert.True(M.ui_Guide_MainMenu == null && M.ui_Guide_LevelMenu == null);
     }
 
-    // Job 11
     [Fact]
     public void OptionsTogglesAreSavedAndApplied()
     {
@@ -87,7 +85,6 @@ public class MenuTests : GameTest
         Assert.Equal(1, Handheld.vibrateCount);
     }
 
-    // Job 12
     [Fact]
     public void LevelMenuShowsTilesByStateAndAClickSpendsStaminaAndLoadsTheLevel()
     {
@@ -135,7 +132,6 @@ public class MenuTests : GameTest
         Assert.Equal(new UIDialog[] { M.uiMainMenu }, OpenDialogs());
     }
 
-    // Job 20
     [Theory]
     [InlineData(false, false, "LoginBtn")]
     [InlineData(true, true, "InviteBtn")]
@@ -206,7 +202,6 @@ public class MenuTests : GameTest
         Assert.Equal(new UIDialog[] { M.uiMainMenu }, OpenDialogs());
     }
 
-    // Job 21
     [Fact]
     public void ModeLockPlayNowTakesHeroPlayersToNormalLevelsElseItOnlyCloses()
     {

@@ -5,7 +5,7 @@ using Facebook.Unity;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 15-19 and 25: Facebook login, friends, invites, lives and messages in the menu scene.</summary>
+/// <summary>Facebook login, friends, invites, lives and messages in the menu scene.</summary>
 public class SocialTests : GameTest
 {
     static readonly GraphUser Me = new GraphUser("100", "Me", "");
@@ -30,7 +30,7 @@ public class SocialTests : GameTest
     static List<DataMessageItem> Gifts => Singleton<DataMessage>.Instance.GetListGetMessage();
     static UIFirendsItemAskStr[] Items(Transform grid) => grid.GetComponentsInChildren<UIFirendsItemAskStr>();
 
-    [Fact] // job 15, and mend (a): FBSdk initialises itself, so the login answers
+    [Fact] // FBSdk initialises itself, so the login answers
     public void FacebookLoginFromOptions_StoresProfileFriendsMessages_RewardsOnce_LogoutConfirmed()
     {
         FillGraph(2, 1, Req("g1", Friend(0), "send", "Send lifes"));
@@ -63,7 +63,7 @@ public class SocialTests : GameTest
         Assert.Single(Gifts, m => m.data == "5");
     }
 
-    [Fact] // job 15, a harmless mistake: the login dialog cancelled
+    [Fact] // A harmless mistake: the login dialog cancelled
     public void CancelledLogin_ShowsTheFailureTip_AndGivesNoReward()
     {
         FillGraph(1, 0);
@@ -79,7 +79,7 @@ public class SocialTests : GameTest
         Assert.False(Singleton<DataStatistics>.Instance.hasFacebook);
     }
 
-    [Fact] // job 16
+    [Fact]
     public void InviteDialog_SendsTheSelected_OneInviteDay_RewardOnce_AcceptanceNoticed()
     {
         FillGraph(0, 3);
@@ -124,7 +124,7 @@ public class SocialTests : GameTest
         Assert.Single(Gifts, m => m.message == "Inv0 has accept your invitation.");
     }
 
-    [Fact] // job 17, with an empty selection sending nothing
+    [Fact] // With an empty selection sending nothing
     public void AskDialog_AsksTheSelectedForLives_CountsTheDay_ClosingRemovesItems()
     {
         FillGraph(3, 0);
@@ -154,7 +154,7 @@ public class SocialTests : GameTest
         Assert.Equal(0, dialog.GridParent.childCount);
     }
 
-    [Fact] // job 18, and mend (b): every friend not yet sent to is offered, up to today's remainder
+    [Fact] // Every friend not yet sent to is offered, up to today's remainder
     public void SendLives_ToOfferedFriends_OffersTheUnsentUpToTheDailyRemainder()
     {
         FillGraph(12, 0);
@@ -173,7 +173,7 @@ public class SocialTests : GameTest
         Assert.Single(Gifts, m => m.message == "Invite users reward");
     }
 
-    [Fact] // job 18: replying to a friend's request, and a failed reply keeping it
+    [Fact] // Replying to a friend's request, and a failed reply keeping it
     public void ReplyToALifeRequest_SendsALife_RemovesTheRequest_FailureKeepsIt()
     {
         FillGraph(2, 0, Req("a1", Friend(1), "askfor", "Ask for lifes"), Req("a2", Friend(0), "askfor", "Ask for lifes"));
@@ -201,7 +201,7 @@ public class SocialTests : GameTest
         Assert.True(other != null && CtrlMenuUIController.uiTipFloatSucceed.mFail.activeSelf);
     }
 
-    [Fact] // job 19, and mend (c): gifts and system messages kept across a restart
+    [Fact] // Gifts and system messages kept across a restart
     public void Messages_FiledOnePerSender_DeletedOnServer_KeptAcrossRestart_RewardsCollected()
     {
         FillGraph(2, 0, Req("g1", Friend(0), "send", "Send lifes"), Req("g2", Friend(0), "send", "Send lifes"),
@@ -231,7 +231,7 @@ public class SocialTests : GameTest
         Assert.Equal(new[] { "g3", "g4" }, Gifts.Select(m => m.id));
     }
 
-    [Fact] // job 19: a kept request shows its sender's cached picture after a restart
+    [Fact] // A kept request shows its sender's cached picture after a restart
     public void KeptRequest_ShowsTheSendersCachedPictureAfterARestart()
     {
         string picture = Path.Combine(Application.persistentDataPath, "f0.png");
@@ -247,7 +247,7 @@ public class SocialTests : GameTest
         Assert.NotNull(UIMessageItemSend.Create(null, request).img.sprite);
     }
 
-    [Fact] // job 25
+    [Fact]
     public void ShareAndAppInvite_GoOutOnlyWhenLoggedIn()
     {
         FillGraph(0, 0);
@@ -267,7 +267,7 @@ public class SocialTests : GameTest
         Assert.Single(FB.Sent.Invites);
     }
 
-    [Fact] // job 25: the share dialog cancelled
+    [Fact] // The share dialog cancelled
     public void CancelledShare_AnswersFalse_SendsNothing()
     {
         FillGraph(0, 0);
@@ -279,7 +279,7 @@ public class SocialTests : GameTest
         Assert.Empty(FB.Sent.Shares);
     }
 
-    [Fact] // job 25: the app invite dialog cancelled
+    [Fact] // The app invite dialog cancelled
     public void CancelledAppInvite_CallsNothingBack_SendsNothing()
     {
         FillGraph(0, 0);
