@@ -71,18 +71,18 @@ public class CtrlGameController : MonoBehaviour
 
         mPlayer = TankAbstracts.Create<TankAbstracts>(mPlayerPrefab);
         mPlayer.SetPosition(mPlayerPoint);
-        int num = mEnemyPoints.Length;
-        if (mMode == Define.Mode.survival && mSurvivalTotal < num)
+        int startEnemyNum = mEnemyPoints.Length;
+        if (mMode == Define.Mode.survival && mSurvivalTotal < startEnemyNum)
         {
-            num = mSurvivalTotal;
+            startEnemyNum = mSurvivalTotal;
         }
         mEnemies = new TankAbstracts[mEnemyPoints.Length];
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < startEnemyNum; i++)
         {
             mEnemies[i] = TankAbstracts.Create<TankAbstracts>(mEnemyPrefabs[i]);
             mEnemies[i].SetPosition(mEnemyPoints[i]);
         }
-        mEnemySentNum = num;
+        mEnemySentNum = startEnemyNum;
         StartCoroutine(InitTanks());
     }
 

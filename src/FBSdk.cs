@@ -44,7 +44,7 @@ public class FBSdk : Singleton<FBSdk>
 	public void Logout(Callback cb) {
 		FB.LogOut();
 		cb();
-		Messenger.Broadcast("MSG_UpdateUserInfo");
+		Messenger.Broadcast(Define.MSG_UpdateUserInfo);
 	}
 	
 	public bool IsInitialized()
@@ -143,7 +143,7 @@ public class FBSdk : Singleton<FBSdk>
 			}
 			// Broadcast on both success and error, so listeners must check the stored user
 			// themselves.
-			Messenger.Broadcast("MSG_UpdateUserInfo");
+			Messenger.Broadcast(Define.MSG_UpdateUserInfo);
 		}
     }
 	
@@ -440,28 +440,28 @@ public class FBSdk : Singleton<FBSdk>
 				var messages = (List<object>)result.ResultDictionary["data"];
 				if(messages != null){
 					foreach (var message in messages) {
-						var nata = (Dictionary<string, object>)message;
+						var request = (Dictionary<string, object>)message;
 						
 						// from and to are read before the action_type filter, so every entry, even
 						// one skipped later, must have both keys.
-						var nfrom = (Dictionary<string, object>)nata["from"];
-						var nto = (Dictionary<string, object>)nata["to"];
+						var nfrom = (Dictionary<string, object>)request["from"];
+						var nto = (Dictionary<string, object>)request["to"];
 	
-				        if(nata.ContainsKey("action_type")) {					
-							string action_type = nata["action_type"].ToString();
+				        if(request.ContainsKey("action_type")) {					
+							string action_type = request["action_type"].ToString();
 							if(action_type !="send" && action_type != "askfor"){
 								continue;
 							}
 							
 									FBGift gift = new FBGift(
-								        nata["id"].ToString(),
+								        request["id"].ToString(),
 					          	        nfrom["id"].ToString(),
 					       		        nfrom["name"].ToString(),
 						           	    nto["id"].ToString(),
 						           	    nto["name"].ToString(),
-						           	    nata["message"].ToString(),
-								        nata["created_time"].ToString(),
-					               	    nata["data"].ToString()
+						           	    request["message"].ToString(),
+								        request["created_time"].ToString(),
+					               	    request["data"].ToString()
 						               );
 							if(action_type == "send"){
 								giftSent.Add(gift);

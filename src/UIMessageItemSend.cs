@@ -62,9 +62,9 @@ public class UIMessageItemSend : MonoBehaviour
         List<DataMessageItem> msgItems = new List<DataMessageItem>();
             msgItems.Add(msgItem);
 
-        Singleton<DataMessage>.Instance.ReplyAskForLifeMessage(msgItems, delegate(bool arg1) 
+        Singleton<DataMessage>.Instance.ReplyAskForLifeMessage(msgItems, delegate(bool result) 
         {
-            if (arg1)
+            if (result)
             {
                 if (msgSendCallBack != null)
                 {
@@ -72,7 +72,7 @@ public class UIMessageItemSend : MonoBehaviour
                 }
 
                 MessageItemGetDestroyItself();
-                Messenger.Broadcast("MSG_UpdateMessageInfo");
+                Messenger.Broadcast(Define.MSG_UpdateMessageInfo);
             }
             else
             {

@@ -27,7 +27,7 @@ public class UIMission : MonoBehaviour
     /// Only normal, hero and survival modes get a prefab; any other mode leaves obj null and the
     /// SetParent call below throws.
     /// </summary>
-    public static UIMission Create(Transform parent, Level level, Callback<UIMission, Level> callbck)
+    public static UIMission Create(Transform parent, Level level, Callback<UIMission, Level> callback)
     {
 		BattleMode battleMode = Singleton<DataBattleMode>.Instance.GetBattleModeData ();
 
@@ -54,7 +54,7 @@ public class UIMission : MonoBehaviour
         // Init runs before the callback is set, so clicks cannot reach a null-assigned callback
         // only after Create returns.
         helper.Init(level);
-        helper.callback = callbck;
+        helper.callback = callback;
         return helper;
     }
 

@@ -67,12 +67,12 @@ public class UIOptions : UIDialog
     /// </summary>
     public void OnMusicToggle(bool isOn)
     {
-        Setting temp = Singleton<DataSetting>.Instance.GetSettingData();
-        temp.BGAudio = isOn;
-        SaveSetting(temp);
+        Setting setting = Singleton<DataSetting>.Instance.GetSettingData();
+        setting.BGAudio = isOn;
+        SaveSetting(setting);
         SetObjActive(mMusicON, mMusicOFF, isOn);
         // Mute follows the music flag only; the sound toggle does not change it here.
-        Singleton<SoundManager>.Instance.SetMute(!temp.BGAudio);
+        Singleton<SoundManager>.Instance.SetMute(!setting.BGAudio);
 
 		CloseAudio();
 
@@ -80,25 +80,25 @@ public class UIOptions : UIDialog
 
     public void OnSoundToggle(bool isOn)
     {
-        Setting temp = Singleton<DataSetting>.Instance.GetSettingData();
-        temp.ParticalAudio = isOn;
-        SaveSetting(temp);
+        Setting setting = Singleton<DataSetting>.Instance.GetSettingData();
+        setting.ParticalAudio = isOn;
+        SaveSetting(setting);
         SetObjActive(mSoundON, mSoundOFF, isOn);
     }
 
     public void OnVibrateToggle(bool isOn)
     {
-        Setting temp = Singleton<DataSetting>.Instance.GetSettingData();
-        temp.Vibrate = isOn;
-        SaveSetting(temp);
+        Setting setting = Singleton<DataSetting>.Instance.GetSettingData();
+        setting.Vibrate = isOn;
+        SaveSetting(setting);
         SetObjActive(mVibrateON, mVibrateOFF, isOn);
     }
 
     public void OnGamePadToggle(bool isOn)
     {
-        Setting temp = Singleton<DataSetting>.Instance.GetSettingData();
-        temp.GamePadInLeft = isOn;
-        SaveSetting(temp);
+        Setting setting = Singleton<DataSetting>.Instance.GetSettingData();
+        setting.GamePadInLeft = isOn;
+        SaveSetting(setting);
         SetObjActive(mLeftHandON, mLeftHandOFF, isOn);
     }
 

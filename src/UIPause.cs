@@ -9,11 +9,11 @@ public class UIPause : UIDialog
     public Text uiPauseText;
 
     void Start () {
-        string temp = Singleton<DataPresentSenceName>.Instance.GetPresentSenceName();
+        string sceneName = Singleton<DataPresentSenceName>.Instance.GetPresentSenceName();
         // The scene name needs at least one '_', for example "Level_3" shows "Level 3"; a name
         // without one throws.
-        string[] tempName = temp.Split('_');
-        uiPauseText.text = tempName[0] + " " + tempName[1]; 
+        string[] nameParts = sceneName.Split('_');
+        uiPauseText.text = nameParts[0] + " " + nameParts[1]; 
     }
 
     protected override void OnShow()
