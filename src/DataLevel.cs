@@ -43,8 +43,7 @@ public class DataLevel : Singleton<DataLevel>
             for (int i = levels.Count; i < maxLevelNum; i++)
             {
                 string id = (i + 1).ToString();
-                string path = "";
-                Level l = new Level(id, path);
+                Level l = new Level(id, "");
                 levels.Add(l);
             }
             Debug.Log("目前关卡数：" + levels.Count);

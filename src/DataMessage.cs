@@ -201,7 +201,7 @@ public class DataMessage : Singleton<DataMessage>
 
 				SaveDataMessage ();
 				isInited = true;
-                Messenger.Broadcast("MSG_UpdateMessageInfo");
+                Messenger.Broadcast(Define.MSG_UpdateMessageInfo);
 			}
 		});
 	}

@@ -7,8 +7,7 @@ public class DataPresentSenceName : Singleton<DataPresentSenceName> {
     }
 
     public string GetPresentSenceName(){
-        string senceName = Singleton<GameSaveData>.Instance.Load<string>("presentSenceName");
-        return senceName;
+        return Singleton<GameSaveData>.Instance.Load<string>("presentSenceName");
     }
 }
 

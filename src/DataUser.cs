@@ -214,7 +214,7 @@ public class DataUser : Singleton<DataUser> {
 	}
     
 	public void LoginFacebook(Callback<bool> callback){
-        Singleton<FBSdk>.Instance.Login(new Callback<bool, string>((result, errorMsg) =>
+        Singleton<FBSdk>.Instance.Login((result, errorMsg) =>
         {
             // The reward is given only on the first successful login, checked through the
             // statistics flag, which is then set so it is not given again.
@@ -229,7 +229,7 @@ public class DataUser : Singleton<DataUser> {
             {
                 callback(result);
             }
-        }));
+        });
     }
 
 	public void LogoutFacebook(){

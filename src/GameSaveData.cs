@@ -25,14 +25,11 @@ public class GameSaveData :Singleton<GameSaveData> {
     }
 
     public string GetData(string name){
-        string jsonStr = PlayerPrefs.GetString (name);
-
-        return jsonStr;
+        return PlayerPrefs.GetString (name);
     }
 
     public bool Exist(string name){
-        bool hasKey = PlayerPrefs.HasKey(name);
-        return hasKey;
+        return PlayerPrefs.HasKey(name);
     }
 
 }

@@ -17,13 +17,12 @@ public class Shell : MonoBehaviour
 	protected float mDirection;
 	protected TrailRenderer mShellTrail;
 	protected Vector3 mVelocity;
-	protected Vector3 mPauseposition = new Vector3(1,1,1);
+	protected Vector3 mPauseposition = Vector3.one;
 
     public static Shell Create(string shellName)
     {
         GameObject gameObject = (GameObject)Instantiate(Resources.Load("Prefabs/" + shellName));
-        Shell shell = gameObject.GetComponentInParent<Shell>();
-        return shell;
+        return gameObject.GetComponentInParent<Shell>();
     }
 
     void Awake()
@@ -47,7 +46,7 @@ public class Shell : MonoBehaviour
     {
         // (1,1,1) marks "not paused"; while paused, each frame pins the shell where OnPause left
         // it.
-        if (mPauseposition != new Vector3(1, 1, 1))
+        if (mPauseposition != Vector3.one)
             transform.position = mPauseposition;
     }
 
@@ -193,7 +192,7 @@ public class Shell : MonoBehaviour
     public void OnResume()
     {
         mIsPause = false;
-        mPauseposition = new Vector3(1, 1, 1);
+        mPauseposition = Vector3.one;
     }
 
     public void SetFireTargetPosition(Vector3 fireTargetPosition)

@@ -32,8 +32,7 @@ public class TankAbstracts : MonoBehaviour
     public static T Create<T>(string prefabName)
     {
         GameObject go = Instantiate(Resources.Load("Prefabs/" + prefabName)) as GameObject;
-        T target = go.GetComponentInParent<T>();
-        return target;
+        return go.GetComponentInParent<T>();
     }
     void Awake()
     {
@@ -64,8 +63,8 @@ public class TankAbstracts : MonoBehaviour
         mShellsLoaded = new System.Collections.Generic.List<Shell>();
         for (int i = 0; i < mMaxShellNum; ++i)
         {
-            Shell sell = Singleton<WidgetPool>.Instance.GetShell(mShellName);
-            mShellsLoaded.Add(sell);
+            Shell shell = Singleton<WidgetPool>.Instance.GetShell(mShellName);
+            mShellsLoaded.Add(shell);
         }
         ColseAudio();
 
@@ -149,18 +148,18 @@ public class TankAbstracts : MonoBehaviour
     System.Collections.IEnumerator DelayReload(float delay)
     {
         yield return new WaitForSeconds(delay);
-        Shell sell = Singleton<WidgetPool>.Instance.GetShell(mShellName);
+        Shell shell = Singleton<WidgetPool>.Instance.GetShell(mShellName);
         // A reloaded shell stays inactive until Fire initialises it and switches it on.
-        sell.SetActive(false);
-        mShellsLoaded.Add(sell);
+        shell.SetActive(false);
+        mShellsLoaded.Add(shell);
     }
     protected Shell PopOneShell()
     {
         if (mShellsLoaded.Count > 0)
         {
-            Shell sell = mShellsLoaded[0];
+            Shell shell = mShellsLoaded[0];
             mShellsLoaded.RemoveAt(0);
-            return sell;
+            return shell;
         }
         return null;
     }
@@ -172,16 +171,16 @@ public class TankAbstracts : MonoBehaviour
     {
         if (CanFire())
         {
-            Shell sell = PopOneShell();
+            Shell shell = PopOneShell();
             Vector3 sp = transTankMuzzle.position;
             Vector3 sr = new Vector3(0, -mTurretDirection, 0);
-            sell.SetFireTargetPosition(mfireTargetPosition);
-            sell.Init(sp, sr, mTurretDirection, mColor, mSide);
+            shell.SetFireTargetPosition(mfireTargetPosition);
+            shell.Init(sp, sr, mTurretDirection, mColor, mSide);
             OnFire(sp, sr);
             // Each shot schedules exactly one replacement shell, so the magazine never refills
             // beyond the shells fired.
             Reload(mShellReloadDelay);
-            sell.SetActive(true);
+            shell.SetActive(true);
         }
     }
     protected virtual void OnFire(Vector3 position, Vector3 rotation)

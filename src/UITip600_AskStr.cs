@@ -132,7 +132,7 @@ public class UITip600_AskStr : UIDialog
                     CtrlUIBattleScenceController.uiTipFloatSucceed.Show();
                     CtrlUIBattleScenceController.uiTipFloatSucceed.SetContent(true, string.Empty);
                 }
-                Messenger.Broadcast("MSG_UpdateMessageInfo");
+                Messenger.Broadcast(Define.MSG_UpdateMessageInfo);
             }
             else
             {
@@ -224,8 +224,7 @@ public class UITip600_AskStr : UIDialog
 
     private bool GetToggleState()
     {
-        bool result = toggle[1].activeSelf;
-        return result;
+        return toggle[1].activeSelf;
     }
 
     /// <summary>

@@ -109,11 +109,11 @@ public class UITopBar : UIDialog
 	{
 		TankAbstracts player = CtrlGameController.gGameController.GetPlayer();
 		
-		string tempShellName = player.GetShellName();
+		string shellName = player.GetShellName();
 		
 		// Only one ammunition icon is shown, chosen from the player's shell name; an unlisted name
 		// leaves the icons as they were.
-		switch (tempShellName)
+		switch (shellName)
 		{
 		case "Shell_Normal_Player":
 			mNormal.gameObject.SetActive(true);
@@ -154,10 +154,10 @@ public class UITopBar : UIDialog
             CtrlGameController.gGameController.OnPauseGame();
 
             // The pause panel is shown only after this bar has closed, from the close callback.
-            Close(true, new Callback(() =>
+            Close(true, () =>
             {                
                 CtrlUIBattleScenceController.uiPause.Show(true, null, this);
-            }), true);
+            }, true);
 
 
         }
