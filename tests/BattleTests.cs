@@ -44,7 +44,7 @@ public class BattleTests : GameTest
 
     static void StepUntil(System.Func<bool> done, float seconds)
     {
-        for (int i = 0; i < seconds / 0.02f && !done(); i++)
+        for (int i = 0; i < seconds / Time.fixedDeltaTime && !done(); i++)
             EngineHost.Step(1);
     }
 

@@ -141,7 +141,7 @@ public class SocialTests : GameTest
         Items(dialog.GridParent)[2].toggle.isOn = false;
         Press(dialog, "AskForBtn");
         SentRequest sent = FB.Sent.Requests.Single();
-        Assert.Equal((OGActionType?)OGActionType.ASKFOR, sent.ActionType);
+        Assert.Equal(OGActionType.ASKFOR, sent.ActionType);
         Assert.Equal(new[] { "f0", "f1" }, sent.To);
         Assert.Equal(8, Singleton<DataMessage>.Instance.GetRemainAskForNumber());
         Assert.Contains(AndroidJavaObject.Calls, c => c.method == "onEventParams" && c.args.SequenceEqual(new object[] { "fb_message_askfor", "number", "2" }));
@@ -166,7 +166,7 @@ public class SocialTests : GameTest
 
         Assert.True(ok);
         SentRequest sent = FB.Sent.Requests.Single();
-        Assert.Equal((OGActionType?)OGActionType.SEND, sent.ActionType);
+        Assert.Equal(OGActionType.SEND, sent.ActionType);
         Assert.Equal(new[] { "f0", "f1", "f2" }, sent.To);
         Assert.Equal(7, Singleton<DataMessage>.Instance.GetRemainSendNumber());
         Assert.Equal(Enumerable.Range(3, 7).Select(i => "f" + i), friends.GetSendableFriendList().Select(u => u._id));
@@ -186,7 +186,7 @@ public class SocialTests : GameTest
 
         Assert.Equal(1, replied);
         SentRequest sent = FB.Sent.Requests.Single();
-        Assert.Equal((OGActionType?)OGActionType.SEND, sent.ActionType);
+        Assert.Equal(OGActionType.SEND, sent.ActionType);
         Assert.Equal(new[] { "f1" }, sent.To);
         Assert.Equal("a2", requests.Single().id);
         EngineHost.Step();

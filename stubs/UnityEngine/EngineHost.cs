@@ -23,7 +23,7 @@ namespace UnityEngine
 
         public static void Step(int frames = 1) { for (int i = 0; i < frames; i++) Engine.Frame(scenes); }
 
-        public static void Run(float seconds) => Step((int)Math.Round(seconds / 0.02f));
+        public static void Run(float seconds) => Step((int)Math.Round(seconds / Time.fixedDeltaTime));
 
         // A program restart: every object destroyed at once (OnDisable/OnDestroy, as on quitting), coroutines
         // dropped, Time back to 0, input cleared, PlayerPrefs read again from its file, the outside parts reset
@@ -39,7 +39,7 @@ namespace UnityEngine
             Engine.frame = 0;
             Engine.fixedTime = 0;
             Time.now = 0;
-            Time.deltaTime = 0.02f;
+            Time.deltaTime = Time.fixedDeltaTime;
             Time.timeScale = 1f;
             Input.Clear();
             PlayerPrefs.Unload();
